@@ -1,0 +1,40 @@
+using System;
+using System.Runtime;
+using System.Runtime.InteropServices;
+
+namespace DriverInstallWizard.Interop
+{
+    /// <summary>
+    /// Native calls into the 32-bit DIFx library; the same signatures as DIFx64, so the caller
+    /// picks the class that matches the running process.
+    /// </summary>
+    static class DIFx32
+    {
+        /// <summary>
+        /// Returns a Win32 error code, zero on success.
+        /// </summary>
+        [DllImport("DIFxAPI32.dll", SetLastError = true, CharSet = CharSet.Auto)]
+        public static extern int
+        DriverPackagePreinstall(
+            [MarshalAs(UnmanagedType.LPTStr)] string DriverPackageInfPath,
+            int Flags);
+
+        [DllImport("DIFxAPI32.dll", SetLastError = true, CharSet = CharSet.Auto)]
+        public static extern int
+        DriverPackageGetPath(
+            [MarshalAs(UnmanagedType.LPTStr)] string DriverPackageInfPath,
+            [MarshalAs(UnmanagedType.LPTStr)] string pDestInfPath,
+            out int pNumOfChars);
+
+        /// <summary>
+        /// pNeedReboot reports whether a restart is needed to finish removing the package.
+        /// </summary>
+        [DllImport("DIFxAPI32.dll", SetLastError = true, CharSet = CharSet.Auto)]
+        public static extern int
+        DriverPackageUninstall(
+            [MarshalAs(UnmanagedType.LPTStr)] string DriverPackageInfPath,
+            int Flags,
+            IntPtr pInstallerInfo,
+            out bool pNeedReboot);
+    }
+}
