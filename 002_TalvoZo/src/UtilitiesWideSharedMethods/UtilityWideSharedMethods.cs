@@ -391,7 +391,7 @@ namespace UtilitiesWideSharedMethods
             return bLanguageArgSet;
         }
 
-        private static QlsCftWrapperInterface.LANGUAGE GetDefaultLanguage()
+        public static QlsCftWrapperInterface.LANGUAGE GetDefaultLanguage()
         {
             const string sEnglishUnitedStates = "en-US";
             const string sGermanGermany = "de-DE";

@@ -31,7 +31,7 @@ namespace QL111StatusMonitor
             // Cleaning is disabled for every result, including Success. A result with no matching
             // branch leaves the list as it was, but the gauges are still reset.
             ToggleCleaningMenu(false);
-            if (cResult != UtilitiesWideSharedMethods.ConnectionResult.Success)
+            if (cResult != UtilitiesWideSharedMethods.ConnectionResult.ConnectionSuccess)
             {
                 if (cResult == UtilitiesWideSharedMethods.ConnectionResult.MissingPrinterOrPortInfo)
                 {

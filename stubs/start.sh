@@ -1,0 +1,43 @@
+#!/bin/sh
+# Brings up the stand-ins a program needs and runs it under Mono: cupsd with the QL-111 queue,
+# Xvfb when there is no DISPLAY, the installed QL-111 driver in stubs/win32's state folder
+# (WIN32_STATE_DIR) and the printers' state files for stubs/QCW (QCW_STATE_DIR, one file per
+# printer, named after it), both under $FENMENO_STATE (default ~/.fenmeno).
+#   stubs/start.sh 003 -p QL-111 -l en    the status monitor (build first: dotnet build FenmeNo.sln)
+#   stubs/start.sh test                   builds and runs the tests
+set -e
+root=$(cd "$(dirname "$0")/.." && pwd)
+export MONO_IOMAP=all
+
+pgrep -x cupsd >/dev/null || { cupsd; sleep 1; }
+lpstat -v QL-111 >/dev/null 2>&1 ||
+    lpadmin -p QL-111 -E -v socket://127.0.0.1:9100 -P "$root/stubs/QL111.ppd" 2>/dev/null
+
+if [ -z "$DISPLAY" ]; then
+    export DISPLAY=:99
+    pgrep -f "Xvfb :99" >/dev/null || { Xvfb :99 -screen 0 1024x768x24 >/dev/null 2>&1 & sleep 1; }
+fi
+
+if [ "$1" = test ]; then
+    # a QL-111 shared from another computer
+    lpstat -v QL-111-Remote >/dev/null 2>&1 ||
+        lpadmin -p QL-111-Remote -E -v ipp://127.0.0.1:631/printers/QL-111 -P "$root/stubs/QL111.ppd" 2>/dev/null
+    cd "$root" && exec dotnet test FenmeNo.sln
+fi
+
+state=${FENMENO_STATE:-$HOME/.fenmeno}
+export WIN32_STATE_DIR="$state/win32" QCW_STATE_DIR="$state/qcw"
+mkdir -p "$WIN32_STATE_DIR/System32/spool/drivers/x64/3" "$QCW_STATE_DIR"
+
+# the QL-111 driver, as the driver installer leaves it
+config="$WIN32_STATE_DIR/System32/spool/drivers/x64/3/QL111UI.dll"
+cp "$root/stubs/QL111Driver/bin/Debug/net48/QL111UI.dll" "$config"
+grep -q '^3|FenmeNo QL-111|' "$WIN32_STATE_DIR/drivers" 2>/dev/null ||
+    echo "3|FenmeNo QL-111|Windows x64|||$config||||" >> "$WIN32_STATE_DIR/drivers"
+
+case "$1" in
+    003) exe="$root/003_QL111StatusMonitor/src/QL111StatusMonitor/bin/Debug/net48/QL111StatusMonitor.exe" ;;
+    *) echo "usage: $0 003 [arguments] | test" >&2; exit 2 ;;
+esac
+shift
+exec mono "$exe" "$@"
