@@ -3,7 +3,8 @@
 # Xvfb when there is no DISPLAY, the installed QL-111 driver in stubs/win32's state folder
 # (WIN32_STATE_DIR) and the printers' state files for stubs/QCW (QCW_STATE_DIR, one file per
 # printer, named after it), both under $FENMENO_STATE (default ~/.fenmeno).
-#   stubs/start.sh 003 -p QL-111 -l en    the status monitor (build first: dotnet build FenmeNo.sln)
+#   stubs/start.sh 002                    the maintenance utility (build first: dotnet build FenmeNo.sln)
+#   stubs/start.sh 003 -p QL-111 -l en    the status monitor
 #   stubs/start.sh test                   builds and runs the tests
 set -e
 root=$(cd "$(dirname "$0")/.." && pwd)
@@ -36,8 +37,9 @@ grep -q '^3|FenmeNo QL-111|' "$WIN32_STATE_DIR/drivers" 2>/dev/null ||
     echo "3|FenmeNo QL-111|Windows x64|||$config||||" >> "$WIN32_STATE_DIR/drivers"
 
 case "$1" in
+    002) exe="$root/002_TalvoZo/src/TalvoZo/bin/Debug/net48/TalvoZo.exe" ;;
     003) exe="$root/003_QL111StatusMonitor/src/QL111StatusMonitor/bin/Debug/net48/QL111StatusMonitor.exe" ;;
-    *) echo "usage: $0 003 [arguments] | test" >&2; exit 2 ;;
+    *) echo "usage: $0 002|003 [arguments] | test" >&2; exit 2 ;;
 esac
 shift
 exec mono "$exe" "$@"

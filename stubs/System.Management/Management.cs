@@ -1,7 +1,7 @@
 // Stand-in for the framework's System.Management (WMI), which Mono does not implement.
 // Only the members the programs call. It evaluates the WQL they send (columns or *,
-// Win32_Printer, '=' and 'Like' with %, joined by 'or') over the real printer queues,
-// read from CUPS through libcups.
+// Win32_Printer and Win32_PrintJob, '=' and 'Like' with %, joined by 'or') over the real
+// printer queues and their jobs, read from CUPS through libcups.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -119,6 +119,8 @@ namespace System.Management
         {
             if (sClass.Equals("Win32_Printer", StringComparison.OrdinalIgnoreCase))
                 return Cups.Printers();
+            if (sClass.Equals("Win32_PrintJob", StringComparison.OrdinalIgnoreCase))
+                return Cups.Jobs();
             return Enumerable.Empty<Dictionary<string, object>>();
         }
     }
@@ -133,6 +135,12 @@ namespace System.Management
         private static extern void cupsFreeDests(int count, IntPtr dests);
 
         [DllImport("libcups.so.2")]
+        private static extern int cupsGetJobs(out IntPtr jobs, string name, int myjobs, int whichjobs);
+
+        [DllImport("libcups.so.2")]
+        private static extern void cupsFreeJobs(int count, IntPtr jobs);
+
+        [DllImport("libcups.so.2")]
         private static extern IntPtr cupsGetOption(string name, int count, IntPtr options);
 
         [StructLayout(LayoutKind.Sequential)]
@@ -141,6 +149,35 @@ namespace System.Management
             public IntPtr name, instance;
             public int is_default, num_options;
             public IntPtr options;
+        }
+
+        [StructLayout(LayoutKind.Sequential)]
+        private struct cups_job_t
+        {
+            public int id;
+            public IntPtr dest, title, user, format;
+            public int state, size, priority;
+            public long completed_time, creation_time, processing_time;
+        }
+
+        /// <summary>The jobs not yet done, named "printer, id" as Windows names them.</summary>
+        public static List<Dictionary<string, object>> Jobs()
+        {
+            var rows = new List<Dictionary<string, object>>();
+            int count = cupsGetJobs(out IntPtr jobs, null, 0, 0);
+            int size = Marshal.SizeOf(typeof(cups_job_t));
+            for (int i = 0; i < count; i++)
+            {
+                var job = (cups_job_t)Marshal.PtrToStructure(jobs + i * size, typeof(cups_job_t));
+                rows.Add(new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase)
+                {
+                    ["Name"] = Marshal.PtrToStringAnsi(job.dest) + ", " + job.id,
+                    ["JobId"] = job.id,
+                    ["Document"] = Marshal.PtrToStringAnsi(job.title),
+                });
+            }
+            cupsFreeJobs(count, jobs);
+            return rows;
         }
 
         public static List<Dictionary<string, object>> Printers()

@@ -83,7 +83,7 @@ namespace TalvoZo
             BackgroundWorkerFunctions.CreateAndRunWorker(new System.ComponentModel.DoWorkEventHandler(BackgroundWorkerFunctions.bw_GetHeavyColorMode), null);
             if (SharedFunctions.CheckSuccess(this, GlobalData.iBackgroundWorkResult, Strings.STR_ERROR_HEAVYCOLOR_GET,
                 ref timerLaunchProgress, new SharedFunctions.EndBackgroundWork(EndBackgroundWork)))
-                if (GlobalData.iFanfoldMode == 1)   //0=Disabled,1=Enabled        
+                if (GlobalData.iHeavyColorMode == 1)   //0=Disabled,1=Enabled        
                     sCurrHeavyColorMode = Strings.STR_ENABLED;
                 else
                     sCurrHeavyColorMode = Strings.STR_DISABLED;

@@ -113,7 +113,7 @@ namespace TalvoZo
         /// delEndBackgroundWork first unless bContinueAfterFail is set. May end the process if the
         /// user cancels a reconnect.
         /// </summary>
-        public static bool CheckSuccess(Form frmCallingForm, int iErrorResponse, string msg, ref Timer timer, EndBackgroundWork delEndBackgroundWork, bool bContinueAfterFail)
+        public static bool CheckSuccess(Form frmCallingForm, int iErrorResponse, string msg, ref Timer timer, EndBackgroundWork delEndBackgroundWork, bool bContinueAfterFail = true)
         {
             bool bRepeatLastFunction = false;
 
@@ -302,7 +302,7 @@ namespace TalvoZo
             cmbComboBox.Items.Clear();
             // An offline entry is always first, so the combo is never empty even if the query
             // fails.
-            cmbComboBox.Items.Add(new TalvoZo.UtilitiesWideSharedMethods.Printer(Strings.STR_OFFLINE, Strings.STR_OFFLINE));
+            cmbComboBox.Items.Add(new UtilitiesWideSharedMethods.Printer(Strings.STR_OFFLINE, Strings.STR_OFFLINE));
             cmbComboBox.SelectedIndex = 0;
 
             try
