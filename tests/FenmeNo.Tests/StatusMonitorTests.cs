@@ -8,6 +8,7 @@ using System.Threading;
 using System.Windows.Forms;
 using QL111StatusMonitor;
 using Xunit;
+using static FenmeNo.Tests.FormTestHelpers;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -25,12 +26,7 @@ namespace FenmeNo.Tests
 
         public StatusMonitorTests()
         {
-            string sState = Path.Combine(Path.GetTempPath(), "fenmeno-tests-" + Guid.NewGuid().ToString("N"));
-            Directory.CreateDirectory(Path.Combine(sState, "qcw"));
-            Directory.CreateDirectory(Path.Combine(sState, "win32"));
-            Environment.SetEnvironmentVariable("QCW_STATE_DIR", Path.Combine(sState, "qcw"));
-            Environment.SetEnvironmentVariable("WIN32_STATE_DIR", Path.Combine(sState, "win32"));
-            sPrinterFile = Path.Combine(sState, "qcw", "QL-111");
+            sPrinterFile = NewStateFolders();
         }
 
         public void Dispose()
@@ -50,31 +46,12 @@ namespace FenmeNo.Tests
             SessionType.GetField("printer").SetValue(null, new UtilitiesWideSharedMethods.Printer(sName, sPort));
         }
 
-        private static T Get<T>(object form, string sField)
-        {
-            return (T)form.GetType().GetField(sField, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form);
-        }
-
-        private static bool PumpUntil(Func<bool> condition)
-        {
-            Stopwatch watch = Stopwatch.StartNew();
-            while (!condition() && watch.ElapsedMilliseconds < 15000)
-            {
-                Application.DoEvents();
-                Thread.Sleep(20);
-            }
-            return condition();
-        }
-
         private static string[] Rows(StatusMonitorForm form)
         {
             return Get<ListView>(form, "lvPrinterStatus").Items.Cast<ListViewItem>().Select(i => i.Text + "#" + i.ImageIndex).ToArray();
         }
 
-        private Dictionary<string, string> PrinterState()
-        {
-            return File.ReadAllLines(sPrinterFile).Select(l => l.Split('=')).ToDictionary(p => p[0], p => p[1]);
-        }
+        private Dictionary<string, string> PrinterState() => FormTestHelpers.PrinterState(sPrinterFile);
 
         private StatusMonitorForm Open(string sName = "QL-111", string sPort = "socket://127.0.0.1:9100")
         {
@@ -83,38 +60,6 @@ namespace FenmeNo.Tests
             listForms.Add(form);
             form.Show();
             return form;
-        }
-
-        /// <summary>
-        /// Runs action while a timer closes the next window that opens over it, and returns that
-        /// window's title and texts.
-        /// </summary>
-        private static string CloseNextDialog(Action action)
-        {
-            string sSeen = null;
-            int iOpen = Application.OpenForms.Count;
-            System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
-            timer.Tick += (s, e) =>
-            {
-                if (Application.OpenForms.Count > iOpen)
-                {
-                    Form dialog = Application.OpenForms[Application.OpenForms.Count - 1];
-                    // a message box draws its text itself, so its fields are read too
-                    IEnumerable<object> fieldValues = dialog.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Select(f => f.GetValue(dialog));
-                    sSeen = dialog.Text + "|" + string.Join("|", AllTexts(dialog).Concat(fieldValues.OfType<string>()));
-                    timer.Stop();
-                    dialog.Close();
-                }
-            };
-            timer.Start();
-            action();
-            PumpUntil(() => sSeen != null);
-            return sSeen;
-        }
-
-        private static IEnumerable<string> AllTexts(Control control)
-        {
-            return control.Controls.Cast<Control>().SelectMany(c => new[] { c.Text }.Concat(AllTexts(c)));
         }
 
         [Fact]
@@ -229,7 +174,7 @@ namespace FenmeNo.Tests
             // printing: the status read at the click refuses it
             File.WriteAllText(sPrinterFile, sReady.Replace("status=0", "status=1"));
             MethodInfo light = typeof(StatusMonitorForm).GetMethod("lightToolStripMenuItem_Click", BindingFlags.Instance | BindingFlags.NonPublic);
-            string sMessage = CloseNextDialog(() => light.Invoke(form, new object[] { null, EventArgs.Empty }));
+            string sMessage = AnswerNextDialog(() => light.Invoke(form, new object[] { null, EventArgs.Empty }));
             Assert.Contains("The printer is in use. Try again when it is idle.", sMessage);
             Assert.Equal("80", PrinterState()["black"]);
         }
@@ -239,7 +184,7 @@ namespace FenmeNo.Tests
         {
             SessionType.GetField("sVersion").SetValue(null, "v4.0.1");
             StatusMonitorForm form = Open();
-            string sAbout = CloseNextDialog(() => Get<ToolStripMenuItem>(form, "aboutToolStripMenuItem").PerformClick());
+            string sAbout = AnswerNextDialog(() => Get<ToolStripMenuItem>(form, "aboutToolStripMenuItem").PerformClick());
             Assert.StartsWith("QL-111 Status Monitor|QL-111 Status Monitor" + Environment.NewLine + "v4.0.1|", sAbout);
         }
 
