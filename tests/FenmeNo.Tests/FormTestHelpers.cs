@@ -47,32 +47,56 @@ namespace FenmeNo.Tests
         }
 
         /// <summary>
-        /// Runs action while a timer answers the next window that opens: it records the window's
-        /// title and texts, then closes it with the result given. Returns what it recorded.
+        /// Runs action while a timer answers the windows that open, one answer each in turn; each
+        /// window's title and texts are recorded first. Returns what was recorded.
         /// </summary>
-        public static string AnswerNextDialog(Action action, DialogResult eAnswer = DialogResult.Cancel)
+        public static string AnswerDialogs(Action action, params Action<Form>[] answers)
         {
-            string sSeen = null;
-            Form[] existing = Application.OpenForms.Cast<Form>().ToArray();
+            List<string> listSeen = new List<string>();
+            HashSet<Form> handled = new HashSet<Form>(Application.OpenForms.Cast<Form>());
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
-                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => !existing.Contains(f) && f.Visible && f.GetType().Name != "OperationInProgress");
-                if (dialog != null)
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => !handled.Contains(f) && f.Visible && f.GetType().Name != "OperationInProgress");
+                if (dialog != null && listSeen.Count < answers.Length)
                 {
-                    timer.Stop();
+                    handled.Add(dialog);
                     // a message box draws its text itself, so its fields are read too
                     IEnumerable<object> fieldValues = dialog.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic).Select(f => f.GetValue(dialog));
-                    sSeen = dialog.Text + "|" + string.Join("|", AllTexts(dialog).Concat(fieldValues.OfType<string>()));
-                    dialog.DialogResult = eAnswer;
-                    dialog.Close();
+                    listSeen.Add(dialog.Text + "|" + string.Join("|", AllTexts(dialog).Concat(fieldValues.OfType<string>())));
+                    answers[listSeen.Count - 1](dialog);
                 }
             };
             timer.Start();
             action();
-            PumpUntil(() => sSeen != null);
+            PumpUntil(() => listSeen.Count == answers.Length);
             timer.Stop();
-            return sSeen;
+            return string.Join("\n", listSeen);
+        }
+
+        /// <summary>
+        /// Closes a window with this result.
+        /// </summary>
+        public static Action<Form> Answer(DialogResult eAnswer)
+        {
+            return dialog =>
+            {
+                dialog.DialogResult = eAnswer;
+                dialog.Close();
+            };
+        }
+
+        public static string AnswerNextDialog(Action action)
+        {
+            return AnswerDialogs(action, Answer(DialogResult.Cancel));
+        }
+
+        /// <summary>
+        /// The control of this type whose text starts with the one given, anywhere in the window.
+        /// </summary>
+        public static T Find<T>(Control parent, string sText) where T : Control
+        {
+            return parent.Controls.Cast<Control>().Select(c => (c is T && c.Text.StartsWith(sText)) ? (T)c : Find<T>(c, sText)).FirstOrDefault(c => c != null);
         }
 
         private static IEnumerable<string> AllTexts(Control control)
