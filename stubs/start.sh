@@ -3,6 +3,9 @@
 # Xvfb when there is no DISPLAY, the installed QL-111 driver in stubs/win32's state folder
 # (WIN32_STATE_DIR) and the printers' state files for stubs/QCW (QCW_STATE_DIR, one file per
 # printer, named after it), both under $FENMENO_STATE (default ~/.fenmeno).
+#   stubs/start.sh 001 Kiaro|Kiaro50|VivoTouch   the driver install wizard, run from that model's
+#                                         driver package ($FENMENO_STATE/packages/<model>, copied
+#                                         from stubs/packages the first time)
 #   stubs/start.sh 002                    the maintenance utility (build first: dotnet build FenmeNo.sln)
 #   stubs/start.sh 003 -p QL-111 -l en    the status monitor
 #   stubs/start.sh test                   builds and runs the tests
@@ -28,7 +31,7 @@ fi
 
 state=${FENMENO_STATE:-$HOME/.fenmeno}
 export WIN32_STATE_DIR="$state/win32" QCW_STATE_DIR="$state/qcw"
-mkdir -p "$WIN32_STATE_DIR/System32/spool/drivers/x64/3" "$QCW_STATE_DIR"
+mkdir -p "$WIN32_STATE_DIR/System32/spool/drivers/x64/3" "$state/packages" "$QCW_STATE_DIR"
 
 # the QL-111 driver, as the driver installer leaves it
 config="$WIN32_STATE_DIR/System32/spool/drivers/x64/3/QL111UI.dll"
@@ -37,9 +40,22 @@ grep -q '^3|FenmeNo QL-111|' "$WIN32_STATE_DIR/drivers" 2>/dev/null ||
     echo "3|FenmeNo QL-111|Windows x64|||$config||||" >> "$WIN32_STATE_DIR/drivers"
 
 case "$1" in
+    001)
+        # the package with the wizard and the stand-ins of its programs; the spooler's programs
+        # (rundll32) on the PATH; the registry and the driver store in the state folder
+        pkg="$state/packages/$2"
+        [ -d "$pkg" ] || cp -r "$root/stubs/packages/$2" "$pkg"
+        cp -r "$root/001_DriverInstallWizard/src/DriverInstallWizard/bin/Debug/net48/." "$pkg/x64/"
+        program="$root/stubs/PackagePrograms/bin/Debug/net48/PackageProgram.exe"
+        find "$pkg" -name "*.exe" -size 0 -exec install "$program" {} \;
+        mkdir -p "$state/bin" "$WIN32_STATE_DIR/C:/Windows/inf"
+        install "$program" "$state/bin/rundll32"
+        cd "$WIN32_STATE_DIR" && ln -sfn "C:/Windows/inf" 'C:\Windows\inf'
+        export MONO_REGISTRY_PATH="$state/registry" PATH="$state/bin:$PATH"
+        exec env "ProgramFiles(x86)=$WIN32_STATE_DIR/Program Files (x86)" mono "$pkg/x64/DriverInstallWizard.exe" ;;
     002) exe="$root/002_TalvoZo/src/TalvoZo/bin/Debug/net48/TalvoZo.exe" ;;
     003) exe="$root/003_QL111StatusMonitor/src/QL111StatusMonitor/bin/Debug/net48/QL111StatusMonitor.exe" ;;
-    *) echo "usage: $0 002|003 [arguments] | test" >&2; exit 2 ;;
+    *) echo "usage: $0 001 <model> | 002 | 003 [arguments] | test" >&2; exit 2 ;;
 esac
 shift
 exec mono "$exe" "$@"

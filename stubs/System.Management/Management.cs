@@ -1,7 +1,9 @@
 // Stand-in for the framework's System.Management (WMI), which Mono does not implement.
 // Only the members the programs call. It evaluates the WQL they send (columns or *,
-// Win32_Printer and Win32_PrintJob, '=' and 'Like' with %, joined by 'or') over the real
-// printer queues and their jobs, read from CUPS through libcups.
+// Win32_Printer, Win32_PrintJob and Win32_PrinterDriver, '=' and 'Like' with %, joined by
+// 'or') over the real printer queues and their jobs, read from CUPS through libcups, and the
+// installed drivers of the Windows DLL stand-in (the file "drivers" in WIN32_STATE_DIR, one
+// driver a line: version|name|environment|...).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -67,7 +69,7 @@ namespace System.Management
         public IEnumerator GetEnumerator() => m_objects.GetEnumerator();
     }
 
-    public class ManagementObjectSearcher
+    public partial class ManagementObjectSearcher
     {
         private readonly string m_query;
 
@@ -121,7 +123,29 @@ namespace System.Management
                 return Cups.Printers();
             if (sClass.Equals("Win32_PrintJob", StringComparison.OrdinalIgnoreCase))
                 return Cups.Jobs();
+            if (sClass.Equals("Win32_PrinterDriver", StringComparison.OrdinalIgnoreCase))
+                return PrinterDrivers();
             return Enumerable.Empty<Dictionary<string, object>>();
+        }
+    }
+
+    partial class ManagementObjectSearcher
+    {
+        /// <summary>Named "name,version,environment" as Windows names them.</summary>
+        private static IEnumerable<Dictionary<string, object>> PrinterDrivers()
+        {
+            string sDrivers = System.IO.Path.Combine(Environment.GetEnvironmentVariable("WIN32_STATE_DIR") ?? ".", "drivers");
+            if (!System.IO.File.Exists(sDrivers))
+                yield break;
+            foreach (string[] fields in System.IO.File.ReadAllLines(sDrivers).Select(l => l.Split('|')).Where(f => f.Length > 2))
+            {
+                yield return new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase)
+                {
+                    ["Name"] = fields[1] + "," + fields[0] + "," + fields[2],
+                    ["SupportedPlatform"] = fields[2],
+                    ["Version"] = fields[0],
+                };
+            }
         }
     }
 

@@ -245,3 +245,101 @@ namespace DriverInstallWizard.Printer.Kiaro50.Components {
         }
     } // class Utilities
 }
+
+namespace DriverInstallWizard.Printer.Kiaro50.Components {
+    /// <summary>
+    /// The Kiaro 50 drivers ("FenmeNo Kiaro 50" and "FenmeNo Kiaro 50D") in the spooler and the
+    /// driver store, found through the INF location recorded at install or the installed drivers.
+    /// </summary>
+    class Driver : Component {
+        protected const string _keyName = @"SOFTWARE\FenmeNo Systems\FenmeNo Kiaro 50";
+        protected string _name = "FenmeNo Kiaro! 50 Driver";
+
+        public string Name { get { return _name; } }
+
+        public bool IsInstalled() {
+            if (Utility.GetInfPath(_keyName) != "") {
+                return true;
+            }
+
+            ManagementObjectSearcher printerDriverSearch = new ManagementObjectSearcher(
+                    "SELECT * FROM Win32_PrinterDriver WHERE Name LIKE '%FenmeNo Kiaro 50%'");
+            return (printerDriverSearch.Get().Count != 0);
+        }
+
+        public bool Uninstall() {
+            Utility.RestartSpooler();
+
+            foreach (string driverName in new[] { "FenmeNo Kiaro 50", "FenmeNo Kiaro 50D" }) {
+                InteropWrapper.DeletePrinterDriverEx("", "Windows NT x86", driverName, 1, 0);
+                InteropWrapper.DeletePrinterDriverEx("", "Windows x64", driverName, 1, 0);
+            }
+
+            string infPath = Utility.GetInfPath(_keyName);
+            if (infPath != "") {
+                bool reboot;
+                // 32 = DRIVER_PACKAGE_DELETE_FILES
+                InteropWrapper.DriverPackageUninstall(infPath, 32, IntPtr.Zero, out reboot);
+            }
+
+            Utility.RestartSpooler();
+
+            InteropWrapper.UninstallOEMInf("FenmeNo Kiaro 50");
+
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(_keyName, true)) {
+                if (key != null) {
+                    key.DeleteValue("INFPath", false);
+                    key.DeleteValue("Version", false);
+                }
+            }
+
+            // True means the driver is still present.
+            return IsInstalled();
+        }
+
+        public bool NeededForFullInstall() {
+            return true;
+        }
+
+        public bool CountsTowardsPartialInstall() {
+            return true;
+        }
+    } // class Driver
+
+
+    /// <summary>
+    /// The media manager shared with the other models; removed with its own program in the
+    /// package's shared folder.
+    /// </summary>
+    class Media : Component {
+        protected string _name = "FenmeNo Media";
+
+        public string Name { get { return _name; } }
+
+        public bool IsInstalled() {
+            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\FenmeNo Systems\FenmeNo Media")) {
+                return key != null && (string)key.GetValue("Version", "") != "";
+            }
+        }
+
+        public bool Uninstall() {
+            string exePath = Path.GetDirectoryName(Application.ExecutablePath) + @"\";
+
+            // The Kiaro 50 no longer uses the media profiles.
+            using (RegistryKey key = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\FenmeNo Systems\FenmeNo Kiaro 50")) {
+                key.SetValue("MediaProfiles", "0");
+            }
+
+            Utility.RunCommand(exePath + @"..\shared\FenmeNoMedia.exe", "+driver +uninstall");
+            return IsInstalled();
+        }
+
+        public bool NeededForFullInstall() {
+            return false;
+        }
+
+        public bool CountsTowardsPartialInstall() {
+            return false;
+        }
+    } // class Media
+}
