@@ -57,7 +57,7 @@ namespace FenmeNo.Tests
             System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
-                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => !handled.Contains(f) && f.Visible && f.GetType().Name != "OperationInProgress");
+                Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => !handled.Contains(f) && f.Visible && !new[] { "OperationInProgress", "UninstallDialog" }.Contains(f.GetType().Name));
                 if (dialog != null && listSeen.Count < answers.Length)
                 {
                     handled.Add(dialog);
