@@ -244,9 +244,8 @@ namespace DriverInstallWizard.Printer.Kiaro50.Components {
             return true;
         }
     } // class Utilities
-}
 
-namespace DriverInstallWizard.Printer.Kiaro50.Components {
+
     /// <summary>
     /// The Kiaro 50 drivers ("FenmeNo Kiaro 50" and "FenmeNo Kiaro 50D") in the spooler and the
     /// driver store, found through the INF location recorded at install or the installed drivers.
