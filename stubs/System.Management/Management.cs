@@ -69,7 +69,7 @@ namespace System.Management
         public IEnumerator GetEnumerator() => m_objects.GetEnumerator();
     }
 
-    public partial class ManagementObjectSearcher
+    public class ManagementObjectSearcher
     {
         private readonly string m_query;
 
@@ -127,10 +127,7 @@ namespace System.Management
                 return PrinterDrivers();
             return Enumerable.Empty<Dictionary<string, object>>();
         }
-    }
 
-    partial class ManagementObjectSearcher
-    {
         /// <summary>Named "name,version,environment" as Windows names them.</summary>
         private static IEnumerable<Dictionary<string, object>> PrinterDrivers()
         {

@@ -22,6 +22,8 @@
 #include <strings.h>
 #include <unistd.h>
 
+void unix_path(char *out, size_t size, const char *path); /* win32.c */
+
 #define ERROR_FILE_NOT_FOUND 2
 #define ERROR_ACCESS_DENIED 5
 #define ERROR_INVALID_HANDLE 6
@@ -369,26 +371,16 @@ static int parse(inf_file *inf, const char *text, unsigned int *bad_line)
     return 0;
 }
 
-static char *forward_slashes(const char *path)
-{
-    char *copy = strdup(path);
-    for (char *p = copy; *p; p++)
-        if (*p == '\\')
-            *p = '/';
-    return copy;
-}
 
 /* the file as named, with '/' for '\', or for a bare name from the driver store or system32 */
 static FILE *open_inf(const char *name)
 {
     char path[PATH_MAX];
-    char *converted;
     FILE *f = fopen(name, "rb");
     if (f)
         return f;
-    converted = forward_slashes(name);
-    f = fopen(converted, "rb");
-    free(converted);
+    unix_path(path, sizeof path, name);
+    f = fopen(path, "rb");
     if (f || strchr(name, '/') || strchr(name, '\\'))
         return f;
     snprintf(path, sizeof path, "%s/%s", DRIVER_STORE, name);

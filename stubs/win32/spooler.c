@@ -28,6 +28,8 @@
 #include <sys/stat.h>
 #include <sys/wait.h>
 #include <unistd.h>
+
+void unix_path(char *out, size_t size, const char *path); /* win32.c */
 #include <cups/cups.h>
 
 #define ERROR_FILE_NOT_FOUND 2
@@ -250,7 +252,7 @@ static int driver_in_use(const char *driver)
 int DeletePrinterDriverEx(const char *server, const char *environment, const char *name,
                           unsigned int deleteFlag, unsigned int versionFlag)
 {
-    char lines[MAX_LINES][LINE_LEN], file[LINE_LEN];
+    char lines[MAX_LINES][LINE_LEN], file[LINE_LEN], path[LINE_LEN];
     int drop[MAX_LINES] = {0}, count = read_lines("drivers", lines), found = 0;
     (void)server;
     if (!environment || !*environment)
@@ -278,11 +280,9 @@ int DeletePrinterDriverEx(const char *server, const char *environment, const cha
             for (int k = 0; k < count && !shared; k++)
                 for (int m = 3; !drop[k] && m <= 6 && !shared; m++)
                     shared = field_is(lines[k], m, file);
-            for (char *p = file; *p; p++)
-                if (*p == '\\')
-                    *p = '/';
+            unix_path(path, sizeof path, file);
             if (!shared)
-                unlink(file);
+                unlink(path);
         }
     return 1;
 }
@@ -328,14 +328,6 @@ static char *read_file(const char *path, long *length)
     return data;
 }
 
-/* the Windows path with '/' for '\' */
-static void unix_path(const char *path, char *out, size_t size)
-{
-    snprintf(out, size, "%s", path ? path : "");
-    for (char *p = out; *p; p++)
-        if (*p == '\\')
-            *p = '/';
-}
 
 /* the number N of a driver-store file name oemN.inf, else -1 */
 static int oem_number(const char *name)
@@ -394,7 +386,7 @@ int DriverPackagePreinstall(const char *infPath, int flags)
     FILE *f;
     int number = 0;
     (void)flags;
-    unix_path(infPath, source, sizeof source);
+    unix_path(source, sizeof source, infPath);
     if (!(data = read_file(source, &length)))
         return ERROR_FILE_NOT_FOUND;
     if (find_in_store(data, length, NULL)) {
@@ -429,7 +421,7 @@ int DriverPackageUninstall(const char *infPath, int flags, void *installerInfo, 
     (void)installerInfo;
     if (needReboot)
         *needReboot = 0;
-    unix_path(infPath, source, sizeof source);
+    unix_path(source, sizeof source, infPath);
     if (!(data = read_file(source, &length)))
         return ERROR_FILE_NOT_FOUND;
     matches = find_in_store(data, length, remove_from_store);

@@ -28,10 +28,11 @@ int SetDllDirectory(const char *path)
     return 1;
 }
 
-/* A Windows path as this machine's: backslashes become slashes */
-static void unix_path(char *out, size_t size, const char *path)
+/* A Windows path as this machine's: backslashes become slashes (also used by spooler.c and
+   setupapi.c) */
+void unix_path(char *out, size_t size, const char *path)
 {
-    snprintf(out, size, "%s", path);
+    snprintf(out, size, "%s", path ? path : "");
     for (char *c = out; *c; c++)
         if (*c == '\\')
             *c = '/';
