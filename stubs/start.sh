@@ -47,7 +47,12 @@ case "$1" in
         [ -d "$pkg" ] || cp -r "$root/stubs/packages/$2" "$pkg"
         cp -r "$root/001_DriverInstallWizard/src/DriverInstallWizard/bin/Debug/net48/." "$pkg/x64/"
         program="$root/stubs/PackagePrograms/bin/Debug/net48/PackageProgram.exe"
-        find "$pkg" -name "*.exe" -size 0 -exec install "$program" {} \;
+        # the stand-in program also carries the version resource kiaroui.dll is read for
+        find "$pkg" \( -name "*.exe" -o -name kiaroui.dll \) -size 0 -exec install "$program" {} \;
+        # the printers the network discovery finds: model|MAC address|IP address|subnet mask|gateway
+        [ -f "$WIN32_STATE_DIR/network" ] || printf '%s\n' \
+            "FenmeNo Kiaro|00:80:92:0A:1B:2C|192.0.2.20|255.255.255.0|192.0.2.1" \
+            "FenmeNo Kiaro 50|00:80:92:0A:1B:2D|192.0.2.21|255.255.255.0|192.0.2.1" > "$WIN32_STATE_DIR/network"
         mkdir -p "$state/bin" "$WIN32_STATE_DIR/C:/Windows/inf"
         install "$program" "$state/bin/rundll32"
         cd "$WIN32_STATE_DIR" && ln -sfn "C:/Windows/inf" 'C:\Windows\inf'

@@ -2,6 +2,10 @@
 // rundll32 printui. One program plays each, by the name it is copied under:
 //   rundll32 printui.dll,PrintUIEntry /dl /n "<queue>"   deletes the CUPS queue, unless it still
 //                                                        has jobs (Windows keeps such a printer)
+//   rundll32 printui.dll,PrintUIEntry /if /b "<queue>"   installs the driver the INF names
+//     /f "<inf>" /r "<port>" /m "<driver>"               (a line of WIN32_STATE_DIR's drivers) and
+//                                                        a CUPS queue on the port's printer: the
+//                                                        address after the port's prefix_
 //   Setup.exe ... -removeonly -f1"<file.ISS>"           the InstallShield uninstaller: removes the
 //                                                        registry values the response file names
 //                                                        ([Registry] Key=..., Values=a,b)
@@ -9,12 +13,14 @@
 //                                                        version (HKLM\SOFTWARE\FenmeNo Systems\FenmeNo Media)
 //   FenmeNo Kiaro! 50 Utilities.exe +driver +silent       sets, with /removeonly removes, the
 //                                                        utilities' version (KUI 50 Version)
+//   FenmeNo Kiaro! Utilities.exe +driver +silent          sets the utilities' version (KUI Version)
 //   vcredist_x64.exe, vcredist_x86.exe /q                the runtime: nothing to record
 using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using Microsoft.Win32;
 
 static class PackageProgram
@@ -26,14 +32,50 @@ static class PackageProgram
         string name = Path.GetFileName(Assembly.GetEntryAssembly().Location).ToLowerInvariant();
         bool remove = args.Contains("+uninstall") || args.Contains("/removeonly") || args.Contains("-removeonly");
         if (name == "rundll32")
-            return DeleteQueue(args);
+            return args.Contains("/if") ? AddQueue(args) : DeleteQueue(args);
         if (name == "setup.exe")
             return RemoveResponseFileValues(args);
         if (name == "fenmenomedia.exe")
             return SetValue(@"SOFTWARE\FenmeNo Systems\FenmeNo Media", "Version", remove);
         if (name == "fenmeno kiaro! 50 utilities.exe")
             return SetValue(@"SOFTWARE\FenmeNo Systems\FenmeNo Kiaro 50", "KUI 50 Version", remove);
+        if (name == "fenmeno kiaro! utilities.exe")
+            return SetValue(@"SOFTWARE\FenmeNo Systems\FenmeNo Kiaro", "KUI Version", remove);
         return 0;
+    }
+
+    static string Argument(string[] args, string option)
+    {
+        int i = Array.IndexOf(args, option);
+        return i >= 0 && i + 1 < args.Length ? args[i + 1] : null;
+    }
+
+    static int AddQueue(string[] args)
+    {
+        string queue = Argument(args, "/b"), inf = Argument(args, "/f"), port = Argument(args, "/r"), driver = Argument(args, "/m");
+        string[] ports = File.ReadAllLines(Path.Combine(Environment.GetEnvironmentVariable("WIN32_STATE_DIR"), "ports"));
+        if (queue == null || driver == null || inf == null || !File.Exists(inf = inf.Replace('\\', '/')) || !ports.Any(l => l.StartsWith(port + "|")))
+            return 1;
+        string text = File.ReadAllText(inf);
+        var version = Regex.Match(text, @"DriverVer\s*=\s*[^,\r\n]*,\s*([\d.]+)");
+        if (!text.Contains("\"" + driver + "\"") || !version.Success)
+            return 1;
+        string drivers = Path.Combine(Environment.GetEnvironmentVariable("WIN32_STATE_DIR"), "drivers");
+        if (!File.Exists(drivers) || !File.ReadAllLines(drivers).Any(l => l.StartsWith("3|" + driver + "|")))
+            File.AppendAllText(drivers, "3|" + driver + "|Windows x64||||||||" + version.Groups[1].Value + "\n");
+        // the PPD's NickName is the driver name CUPS reports as printer-make-and-model
+        string ppd = Path.GetTempFileName();
+        File.WriteAllText(ppd, string.Join("\n", "*PPD-Adobe: \"4.3\"", "*FormatVersion: \"4.3\"", "*FileVersion: \"1.0\"",
+            "*LanguageVersion: English", "*LanguageEncoding: ISOLatin1", "*PCFileName: \"DRIVER.PPD\"", "*Manufacturer: \"FenmeNo\"",
+            "*Product: \"(" + driver + ")\"", "*ModelName: \"" + driver + "\"", "*ShortNickName: \"" + driver + "\"", "*NickName: \"" + driver + "\"",
+            "*PSVersion: \"(3010.000) 0\"", "*LanguageLevel: \"3\"", "*ColorDevice: True", "*DefaultColorSpace: RGB", "*FileSystem: False",
+            "*Throughput: \"1\"", "*LandscapeOrientation: Plus90", "*TTRasterizer: Type42", "*OpenUI *PageSize: PickOne", "*DefaultPageSize: Label",
+            "*PageSize Label/Label: \"<</PageSize[288 432]>>setpagedevice\"", "*CloseUI: *PageSize", "*DefaultImageableArea: Label",
+            "*ImageableArea Label/Label: \"0 0 288 432\"", "*DefaultPaperDimension: Label", "*PaperDimension Label/Label: \"288 432\"", ""));
+        string address = port.Substring(port.IndexOf('_') + 1);
+        Run("lpadmin", "-p \"" + queue + "\" -E -v socket://" + address + " -P " + ppd);
+        File.Delete(ppd);
+        return Run("lpstat", "-v \"" + queue + "\"").Trim() == "" ? 1 : 0;
     }
 
     static int DeleteQueue(string[] args)

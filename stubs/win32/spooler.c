@@ -1,12 +1,16 @@
 /*
  * Stand-in for the shell, spooler and DIFx calls the driver wizard makes through DllImport:
- * shell32 SHGetSpecialFolderPath; winspool.drv EnumPorts, DeletePort, DeleteMonitor,
+ * shell32 SHGetSpecialFolderPath; winspool.drv EnumPorts, AddPortEx, DeletePort, DeleteMonitor,
  * DeletePrinterDriverEx, SetDefaultPrinter; DIFxAPI32.dll / DIFxAPI64.dll
- * DriverPackagePreinstall and DriverPackageUninstall. Built into libwin32.so with win32.c and
- * mapped in by <dllmap>. It works on the state folder named by WIN32_STATE_DIR:
+ * DriverPackagePreinstall and DriverPackageUninstall; and the Kiaro network interface library
+ * (cftnwif_ql.dll), whose discovery finds the printers listed in the network file. Built into
+ * libwin32.so with win32.c and mapped in by <dllmap>. It works on the state folder named by
+ * WIN32_STATE_DIR:
  *
  * ports: the spooler's ports, one a line, port name|monitor name
  * monitors: the installed port and language monitors, one name a line
+ * network: the printers on the network, one a line, model|MAC address|IP address|subnet
+ *          mask|gateway
  * drivers: the driver table described at the top of win32.c
  * System32, SysWOW64: the folders SHGetSpecialFolderPath gives for CSIDL_SYSTEM/SYSTEMX86
  *
@@ -191,6 +195,73 @@ int EnumPorts(const char *server, unsigned int level, unsigned char *buffer, uns
     }
     *returned = count;
     return 1;
+}
+
+typedef struct {
+    char *pName;
+} PORT_INFO_1;
+
+/* winspool: adds the port's line; the monitor is listed in monitors if it is not yet, as
+ * installing its DLLs is all a monitor needs here */
+int AddPortEx(const char *server, unsigned int level, PORT_INFO_1 *port, const char *monitor)
+{
+    char lines[MAX_LINES][LINE_LEN], monitors[MAX_LINES][LINE_LEN];
+    int drop[MAX_LINES + 1] = {0}, count = read_lines("ports", lines), found = 0;
+    int monitorCount = read_lines("monitors", monitors);
+    (void)server;
+    if (level != 1) {
+        errno = ERROR_INVALID_LEVEL;
+        return 0;
+    }
+    for (int i = 0; i < count; i++)
+        if (field_is(lines[i], 0, port->pName)) {
+            errno = ERROR_ALREADY_EXISTS;
+            return 0;
+        }
+    for (int i = 0; i < monitorCount; i++)
+        found |= field_is(monitors[i], 0, monitor);
+    if (!found && monitorCount < MAX_LINES) {
+        snprintf(monitors[monitorCount], LINE_LEN, "%s", monitor);
+        write_lines("monitors", monitors, drop, monitorCount + 1);
+    }
+    if (count == MAX_LINES)
+        return 0;
+    snprintf(lines[count], LINE_LEN, "%s|%s", port->pName, monitor);
+    return write_lines("ports", lines, drop, count + 1);
+}
+
+typedef struct {
+    char model[64], mac[18], ip[16], subnet[16], gateway[16];
+} CFT_PRINTER;
+
+/* cftnwif_ql: the printers on the network, at most max; returns how many */
+int CftNwEnumPrinters(CFT_PRINTER *printers, int max)
+{
+    char lines[MAX_LINES][LINE_LEN];
+    int count = read_lines("network", lines);
+    for (int i = 0; i < count && i < max; i++) {
+        field(lines[i], 0, printers[i].model, sizeof printers[i].model);
+        field(lines[i], 1, printers[i].mac, sizeof printers[i].mac);
+        field(lines[i], 2, printers[i].ip, sizeof printers[i].ip);
+        field(lines[i], 3, printers[i].subnet, sizeof printers[i].subnet);
+        field(lines[i], 4, printers[i].gateway, sizeof printers[i].gateway);
+    }
+    return count < max ? count : max;
+}
+
+/* cftnwif_ql: gives the printer with the MAC address the IP address, subnet mask and gateway;
+ * 0 when no printer has that address */
+int CftNwSetAddress(const CFT_PRINTER *printer)
+{
+    char lines[MAX_LINES][LINE_LEN];
+    int drop[MAX_LINES] = {0}, count = read_lines("network", lines), found = 0;
+    for (int i = 0; i < count; i++)
+        if (field_is(lines[i], 1, printer->mac)) {
+            found = 1;
+            snprintf(lines[i], LINE_LEN, "%s|%s|%s|%s|%s", printer->model, printer->mac,
+                     printer->ip, printer->subnet, printer->gateway);
+        }
+    return found && write_lines("network", lines, drop, count);
 }
 
 /* winspool: removes the port's line */

@@ -66,11 +66,14 @@ namespace DriverInstallWizard
             if (info.IsFullInstall() && installer.IsInstalledDriverThisVersion())
             {
                 DialogResult answer = MessageBox.Show(Messages.DriverUninstall, installer.DisplayName, MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
-                if (answer == DialogResult.No)
+                if (answer == DialogResult.Yes)
+                {
+                    Application.Run(new InstallUI.WizardForm(installer, true));
+                }
+                else if (answer == DialogResult.No)
                 {
                     Uninstall(info);
                 }
-                // Yes: the wizard adds a printer.
                 return;
             }
             if ((info.IsFullInstall() && !UninstallFirst(info, Messages.DifferentVersion)) ||
@@ -79,7 +82,7 @@ namespace DriverInstallWizard
                 return;
             }
 
-            // The install wizard opens here.
+            Application.Run(new InstallUI.WizardForm(installer, false));
         }
 
         /// <summary>

@@ -78,6 +78,19 @@ namespace DriverInstallWizard.Interop
         private static extern bool EnumPorts(string pName, int level, IntPtr pPorts, int cbBuf,
             out int pcbNeeded, out int pcReturned);
 
+        /// <summary>
+        /// The entry AddPortEx takes: the port's name.
+        /// </summary>
+        [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Auto)]
+        private struct PORT_INFO_1
+        {
+            public string pName;
+        }
+
+        [DllImport("winspool.drv", SetLastError = true, CharSet = CharSet.Auto)]
+        private static extern bool AddPortEx(string pName, int level, ref PORT_INFO_1 pBuffer,
+            string pMonitorName);
+
         [DllImport("winspool.drv", SetLastError = true, CharSet = CharSet.Auto)]
         private static extern bool DeletePort(string pName, IntPtr hWnd, string pPortName);
 
@@ -125,6 +138,18 @@ namespace DriverInstallWizard.Interop
                     ports.Add(port);
             }
             return ports.ToArray();
+        }
+
+        /// <summary>
+        /// Adds a port of the monitor to the local spooler; true also when the port is already
+        /// there.
+        /// </summary>
+        public static bool AddPort(string portName, string monitorName)
+        {
+            const int ERROR_ALREADY_EXISTS = 183;
+            var port = new PORT_INFO_1 { pName = portName };
+            return AddPortEx(null, 1, ref port, monitorName) ||
+                   Marshal.GetLastWin32Error() == ERROR_ALREADY_EXISTS;
         }
 
         /// <summary>

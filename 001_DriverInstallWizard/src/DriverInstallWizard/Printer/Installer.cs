@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Drawing;
+using System.Drawing.Printing;
 using System.IO;
 using System.Linq;
 using System.Web.Script.Serialization;
@@ -72,15 +73,23 @@ namespace DriverInstallWizard.Printer
         }
 
         /// <summary>
+        /// The versions of the package's VersionInfo.json; null when it has none.
+        /// </summary>
+        public VersionInfo Versions
+        {
+            get
+            {
+                string file = exePath + "VersionInfo.json";
+                return File.Exists(file) ? new JavaScriptSerializer().Deserialize<VersionInfo>(File.ReadAllText(file)) : null;
+            }
+        }
+
+        /// <summary>
         /// The driver version shown to the user, from the package's VersionInfo.json.
         /// </summary>
         public virtual string DriverDisplayVersion
         {
-            get
-            {
-                var versions = new JavaScriptSerializer().Deserialize<VersionInfo>(File.ReadAllText(exePath + "VersionInfo.json"));
-                return versions.driver;
-            }
+            get { return Versions.driver; }
         }
 
         /// <summary>
@@ -119,33 +128,80 @@ namespace DriverInstallWizard.Printer
 
         #region Install //<editor-fold defaultstate="collapsed">
         /// <summary>
-        /// The install as the wizard's pages set it up.
+        /// The install as the wizard's pages set it up, for a model whose network printer is
+        /// reached through a Standard TCP/IP port named portPrefix + its IP address. Any throw
+        /// skips the later steps.
         /// </summary>
         public virtual void Install(InstallerDataSet ids)
         {
-            throw new NotImplementedException("The install wizard is not part of this build yet.");
+            if (!ids.AddingNewPrinter)
+            {
+                Preinstall();
+            }
+
+            if (ids.CreateEthernetPort)
+            {
+                portName = portPrefix + ids.IpAddress;
+                if (!InteropWrapper.AddPort(portName, "Standard TCP/IP Port"))
+                {
+                    throw new Exception(Messages.EthernetPortCreateError);
+                }
+                if (!CreatePrinter(ids.PrinterFriendlyName, modelName))
+                {
+                    throw new Exception(Messages.PrinterCreateError);
+                }
+            }
+
+            if (ids.SetAsDefault && ids.PrinterFriendlyName != null)
+            {
+                InteropWrapper.SetDefaultPrinter(ids.PrinterFriendlyName);
+            }
+
+            if (!InstallPlugNPlay())
+            {
+                throw new Exception(Messages.DriverInstallError);
+            }
+
+            RecordInfLocation();
+            RecordDriverVersion();
+
+            if (!ids.AddingNewPrinter)
+            {
+                PostInstall();
+            }
         }
 
         protected virtual void Preinstall()
         {
         }
 
+        /// <summary>
+        /// Installs the utilities of the package's shared folder, named after the model.
+        /// </summary>
         protected virtual void PostInstall()
         {
+            Utility.RunCommand(exePath + @"..\shared\" + displayName + " Utilities.exe", "+driver +silent");
         }
 
+        /// <summary>
+        /// Installs the printer on portName with the driver of that name from the package's INF;
+        /// true when it is there afterwards.
+        /// </summary>
         protected bool CreatePrinter(string friendlyName, string discoveredModel)
         {
-            throw new NotImplementedException("The install wizard is not part of this build yet.");
+            Utility.RunCommand("rundll32", string.Format("printui.dll,PrintUIEntry /if /q /b \"{0}\" /f \"{1}\" /r \"{2}\" /m \"{3}\"",
+                friendlyName, infPath, portName, discoveredModel));
+            return PrinterSettings.InstalledPrinters.Cast<string>().Contains(friendlyName);
         }
 
         /// <summary>
         /// Stages the package's INF in the driver store, so Windows installs the driver when the
-        /// printer is plugged in.
+        /// printer is plugged in. A package staged before (ERROR_ALREADY_EXISTS) also counts.
         /// </summary>
         protected bool InstallPlugNPlay()
         {
-            return (IntPtr.Size == 8 ? DIFx64.DriverPackagePreinstall(infPath, 0) : DIFx32.DriverPackagePreinstall(infPath, 0)) == 0;
+            int result = IntPtr.Size == 8 ? DIFx64.DriverPackagePreinstall(infPath, 0) : DIFx32.DriverPackagePreinstall(infPath, 0);
+            return result == 0 || result == 183;
         }
 
         /// <summary>

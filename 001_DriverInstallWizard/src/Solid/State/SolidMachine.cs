@@ -12,6 +12,7 @@ namespace Solid.State
     {
         private readonly object _context;
         private readonly List<StateConfiguration> _states = new List<StateConfiguration>();
+        private readonly Dictionary<Type, ISolidState> _instances = new Dictionary<Type, ISolidState>();
 
         public SolidMachine(object context)
         {
@@ -24,6 +25,68 @@ namespace Solid.State
         public object Context
         {
             get { return _context; }
+        }
+
+        /// <summary>
+        /// Makes the states; without one, a state is made by its parameterless constructor.
+        /// </summary>
+        public IStateResolver StateResolver { get; set; }
+
+        /// <summary>
+        /// Singleton (the default) keeps one instance of each state, so a state entered again
+        /// still holds what it held; PerTransition makes a new one each time a state is entered.
+        /// </summary>
+        public StateInstantiationMode StateInstantiationMode { get; set; }
+
+        /// <summary>
+        /// The state the machine is in; null before Start.
+        /// </summary>
+        public ISolidState CurrentState { get; private set; }
+
+        public event TransitionedEventHandler Transitioned;
+
+        /// <summary>
+        /// Enters the first configured state.
+        /// </summary>
+        public void Start()
+        {
+            EnterState(_states[0].StateType);
+        }
+
+        /// <summary>
+        /// Takes the current state's first transition on the trigger whose guard, if any, returns
+        /// true. A trigger with no such transition is ignored; the result tells whether one was
+        /// taken.
+        /// </summary>
+        public bool Trigger(TTrigger trigger)
+        {
+            StateConfiguration state = CurrentState == null ? null : _states.Find(s => s.StateType == CurrentState.GetType());
+            TransitionConfiguration transition = state == null ? null : state.Transitions.Find(
+                t => EqualityComparer<TTrigger>.Default.Equals(t.Trigger, trigger) && (t.Guard == null || t.Guard()));
+            if (transition == null)
+            {
+                return false;
+            }
+            CurrentState.Exiting(_context);
+            EnterState(transition.TargetType);
+            return true;
+        }
+
+        private void EnterState(Type stateType)
+        {
+            Type source = CurrentState == null ? null : CurrentState.GetType();
+            ISolidState state;
+            if (StateInstantiationMode == StateInstantiationMode.PerTransition || !_instances.TryGetValue(stateType, out state))
+            {
+                state = StateResolver != null ? StateResolver.ResolveState(stateType) : (ISolidState)Activator.CreateInstance(stateType);
+                _instances[stateType] = state;
+            }
+            CurrentState = state;
+            state.Entering(_context);
+            if (Transitioned != null)
+            {
+                Transitioned(this, new TransitionedEventArgs(source, stateType));
+            }
         }
 
         /// <summary>
