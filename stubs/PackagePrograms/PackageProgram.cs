@@ -5,7 +5,8 @@
 //   rundll32 printui.dll,PrintUIEntry /if /b "<queue>"   installs the driver the INF names
 //     /f "<inf>" /r "<port>" /m "<driver>"               (a line of WIN32_STATE_DIR's drivers) and
 //                                                        a CUPS queue on the port's printer: the
-//                                                        address after the port's prefix_
+//                                                        address after the port's prefix_; and the
+//                                                        INF's LanguageMonitor="<name>,<dll>"
 //   Setup.exe ... -removeonly -f1"<file.ISS>"           the InstallShield uninstaller: removes the
 //                                                        registry values the response file names
 //                                                        ([Registry] Key=..., Values=a,b)
@@ -63,6 +64,13 @@ static class PackageProgram
         string drivers = Path.Combine(Environment.GetEnvironmentVariable("WIN32_STATE_DIR"), "drivers");
         if (!File.Exists(drivers) || !File.ReadAllLines(drivers).Any(l => l.StartsWith("3|" + driver + "|")))
             File.AppendAllText(drivers, "3|" + driver + "|Windows x64||||||||" + version.Groups[1].Value + "\n");
+        var monitor = Regex.Match(text, "LanguageMonitor\\s*=\\s*\"([^,\"]+),([^\"]+)\"");
+        string monitors = Path.Combine(Environment.GetEnvironmentVariable("WIN32_STATE_DIR"), "monitors");
+        if (monitor.Success && (!File.Exists(monitors) || !File.ReadAllLines(monitors).Contains(monitor.Groups[1].Value)))
+        {
+            File.AppendAllText(monitors, monitor.Groups[1].Value + "\n");
+            File.WriteAllText(Path.Combine(Environment.GetEnvironmentVariable("WIN32_STATE_DIR"), "System32", monitor.Groups[2].Value), "");
+        }
         // the PPD's NickName is the driver name CUPS reports as printer-make-and-model
         string ppd = Path.GetTempFileName();
         File.WriteAllText(ppd, string.Join("\n", "*PPD-Adobe: \"4.3\"", "*FormatVersion: \"4.3\"", "*FileVersion: \"1.0\"",

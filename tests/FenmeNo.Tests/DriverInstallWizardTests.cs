@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using Xunit;
@@ -18,7 +19,6 @@ namespace FenmeNo.Tests
         private static readonly string sStubs = Path.Combine(AppContext.BaseDirectory, "..", "..", "..", "..", "..", "stubs");
         private readonly string sState, sWin32, sCurrentDirectory = Directory.GetCurrentDirectory();
         private readonly List<string> listQueues = new List<string>();
-        private string sWizard;
 
         public DriverInstallWizardTests()
         {
@@ -54,12 +54,12 @@ namespace FenmeNo.Tests
         }
 
         /// <summary>
-        /// Runs the wizard of the package, answering its message boxes in turn; returns what
-        /// they said.
+        /// Runs the wizard of the package, taking the steps in turn (see WizardLauncher); returns
+        /// what its windows said.
         /// </summary>
-        private static string RunWizard(string sLauncherCopy, params DialogResult[] answers)
+        private static string RunWizard(string sLauncherCopy, params object[] steps)
         {
-            return Run("mono", "\"" + sLauncherCopy + "\" " + string.Join(" ", answers));
+            return Run("mono", "\"" + sLauncherCopy + "\" \"" + string.Join("\" \"", steps) + "\"");
         }
 
         /// <summary>
@@ -88,7 +88,7 @@ namespace FenmeNo.Tests
             Directory.CreateDirectory(Path.GetDirectoryName(sPackage));
             Run("cp", "-r \"" + Path.Combine(sStubs, "packages", sModel) + "\" \"" + sPackage + "\"");
             Run("cp", "-r \"" + sBuild + "/.\" \"" + Path.Combine(sPackage, "x64") + "\"");
-            foreach (string sExe in Directory.GetFiles(sPackage, "*.exe", SearchOption.AllDirectories).Where(f => new FileInfo(f).Length == 0))
+            foreach (string sExe in Directory.GetFiles(sPackage, "*", SearchOption.AllDirectories).Where(f => (f.EndsWith(".exe") || f.EndsWith("kiaroui.dll")) && new FileInfo(f).Length == 0))
                 File.Copy(sPrograms, sExe, true);
             File.Copy(sLauncher, Path.Combine(sPackage, "x64", "WizardLauncher.exe"));
             return Path.Combine(sPackage, "x64", "WizardLauncher.exe");
@@ -218,6 +218,110 @@ namespace FenmeNo.Tests
             Assert.Contains("\nFenmeNo Kiaro! 50 Printers", sMessages);
             Assert.Contains("The driver was not removed.", sMessages);
             Assert.True(QueueExists("Kiaro50Test"));
+        }
+
+        /// <summary>
+        /// The wizard's pages the steps were taken on, in turn.
+        /// </summary>
+        private static string Pages(string sSteps)
+        {
+            return string.Join(",", Regex.Matches(sSteps, @"^\w+Page(?=\|)", RegexOptions.Multiline).Cast<Match>());
+        }
+
+        private string StateFile(string sName)
+        {
+            return File.Exists(Path.Combine(sWin32, sName)) ? File.ReadAllText(Path.Combine(sWin32, sName)) : "";
+        }
+
+        [Theory]
+        [InlineData("Kiaro", "FenmeNo Kiaro", "Driver version: 1.0.0|", "KUI Version=1.0,Version=4.2.1.0")]
+        [InlineData("Kiaro50", "FenmeNo Kiaro 50", "Driver version: 5.1.0\nUtilities version: 2.0.3\nMedia version: 1.4.0|", "KUI 50 Version=1.0,MediaProfiles=1,Version=5.1.0.0")]
+        [InlineData("VivoTouch", "FenmeNo Vivo Touch", null, "MediaProfiles=1,Version=3.0.2.0")]
+        public void UsbInstall_StagesTheDriverRecordsItAndRunsThePackagesInstallers(string sModel, string sKey, string sVersions, string sValues)
+        {
+            string sWizard = Package(sModel);
+            string sSteps = RunWizard(sWizard, "@Next", "@Next", "@Next");
+
+            Assert.Equal("WelcomePage,CommEthUsbPage,FinishPage", Pages(sSteps));
+            Assert.Equal(sVersions != null, sSteps.Contains("Driver version"));
+            Assert.Contains(sVersions ?? "", sSteps);
+            Assert.Single(Directory.GetFiles(Path.Combine(sWin32, "C:", "Windows", "inf")));
+            Assert.EndsWith(sValues, Values(@"SOFTWARE\FenmeNo Systems\" + sKey));
+            Assert.Contains("INFPath=", Values(@"SOFTWARE\FenmeNo Systems\" + sKey));
+            Assert.Equal(sModel != "Kiaro", Values(@"SOFTWARE\FenmeNo Systems\FenmeNo Media") == "Version=1.0");
+        }
+
+        [Fact]
+        public void NetworkInstall_Kiaro50_GivesThePrinterItsAddressAndMakesItsPortAndDefaultQueue()
+        {
+            string sWizard = Package("Kiaro50");
+            Write("network", "FenmeNo Kiaro 50|00:80:92:0A:1B:2D|192.0.2.21|255.255.255.0|192.0.2.1\n");
+            listQueues.Add("K50Test");
+            string sSteps = RunWizard(sWizard, "@Next", "@Ethernet", "@Next", "@Next", "@Next", "OK",
+                "@PrinterName=K50Test", "@IpAddress=192.0.2.40", "@UseIpCom=true", "@SetAsDefault=true", "@Next", "@Next", "@Next");
+
+            Assert.Contains("FenmeNo Kiaro 50  192.0.2.21  00:80:92:0A:1B:2D", sSteps);
+            Assert.Contains("Please complete all the fields.", sSteps);
+            Assert.Contains("Reach the printer by its IP address: On\nDefault printer: On", sSteps);
+            Assert.Contains("FinishPage|", sSteps);
+            Assert.DoesNotContain("(ended by the launcher)", sSteps);
+            Assert.Equal("FenmeNo Kiaro 50|00:80:92:0A:1B:2D|192.0.2.40|255.255.255.0|192.0.2.1\n", StateFile("network"));
+            Assert.Equal("Kiaro50_192.0.2.40|FenmeNo Kiaro (RENMEVAN) Network Port\n", StateFile("ports"));
+            Assert.Equal("device for K50Test: socket://192.0.2.40", Run("lpstat", "-v K50Test").Trim());
+            Assert.Contains("K50Test", Run("lpstat", "-d"));
+            Assert.Contains("3|FenmeNo Kiaro 50|", StateFile("drivers"));
+            Assert.Equal(4, Directory.GetFiles(Path.Combine(sWin32, "System32")).Length);
+        }
+
+        [Fact]
+        public void NetworkInstall_VivoTouch_MakesItsTcpPortQueueAndLanguageMonitorAndCountsAsInstalled()
+        {
+            string sWizard = Package("VivoTouch");
+            listQueues.Add("VTTest");
+            string sSteps = RunWizard(sWizard, "@Next", "@Ethernet", "@Next", "@PrinterName=VTTest", "@IpAddress=192.0.2.30", "@Next", "@Next");
+
+            Assert.Contains("FinishPage|", sSteps);
+            Assert.Equal("VT_192.0.2.30|Standard TCP/IP Port\n", StateFile("ports"));
+            Assert.Equal("device for VTTest: socket://192.0.2.30", Run("lpstat", "-v VTTest").Trim());
+            Assert.Contains("RENMEVAN Vivo Touch Language Monitor\n", StateFile("monitors"));
+            Assert.Contains("This version of the driver is already installed.", RunWizard(sWizard, "Cancel"));
+        }
+
+        [Fact]
+        public void AddingAPrinter_StartsAtDiscoveryAndSkipsThePackagesInstallers()
+        {
+            string sWizard = Package("Kiaro");
+            Install("Kiaro", "4.2.1.0");
+            SetValues("FenmeNo Kiaro", "KUI Version=0.9");
+            Write("network", "FenmeNo Kiaro|00:80:92:0A:1B:2C|192.0.2.20|255.255.255.0|192.0.2.1\n");
+            listQueues.Add("KiaroAdded");
+            string sSteps = RunWizard(sWizard, "Yes", "@Next", "@PrinterName=KiaroAdded", "@Next", "@Next", "@Next");
+
+            Assert.Equal("CftDiscoveryPage,CftSetupPage,CftSetupPage,CftConfirmPage,FinishPage", Pages(sSteps));
+            Assert.Equal("device for KiaroAdded: socket://0080920A1B2C", Run("lpstat", "-v KiaroAdded").Trim());
+            Assert.Contains("Kiaro_0080920A1B2C|FenmeNo Kiaro (RENMEVAN) Network Port\n", StateFile("ports"));
+            Assert.Contains("KUI Version=0.9", Values(@"SOFTWARE\FenmeNo Systems\FenmeNo Kiaro"));
+        }
+
+        [Fact]
+        public void Wizard_CancelEndsItAndNoPrinterOrAPrinterThatCannotBeCreatedIsShown()
+        {
+            string sWizard = Package("Kiaro50");
+            string sSteps = RunWizard(sWizard, "@Cancel");
+            Assert.StartsWith("WelcomePage|", sSteps);
+            Assert.DoesNotContain("(ended by the launcher)", sSteps);
+
+            sSteps = RunWizard(sWizard, "@Next", "@Ethernet", "@Next", "@Next", "OK", "@Cancel");
+            Assert.Contains("No printers were found on the network.", sSteps);
+            Assert.DoesNotContain("(ended by the launcher)", sSteps);
+
+            // a printer whose driver is not in this package
+            Write("network", "FenmeNo Kiaro|00:80:92:0A:1B:2C|192.0.2.20|255.255.255.0|192.0.2.1\n");
+            sSteps = RunWizard(sWizard, "@Next", "@Ethernet", "@Next", "@Next", "@PrinterName=WrongModel", "@Next", "@Next", "OK");
+            Assert.Contains("The printer could not be created.", sSteps);
+            Assert.DoesNotContain("(ended by the launcher)", sSteps);
+            Assert.Empty(Directory.GetFiles(Path.Combine(sWin32, "C:", "Windows", "inf")));
+            Assert.Equal("", Values(@"SOFTWARE\FenmeNo Systems\FenmeNo Kiaro 50"));
         }
     }
 }
