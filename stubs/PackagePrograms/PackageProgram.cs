@@ -54,32 +54,29 @@ static class PackageProgram
     static int AddQueue(string[] args)
     {
         string queue = Argument(args, "/b"), inf = Argument(args, "/f"), port = Argument(args, "/r"), driver = Argument(args, "/m");
-        string[] ports = File.ReadAllLines(Path.Combine(Environment.GetEnvironmentVariable("WIN32_STATE_DIR"), "ports"));
+        string state = Environment.GetEnvironmentVariable("WIN32_STATE_DIR");
+        string[] ports = File.ReadAllLines(Path.Combine(state, "ports"));
         if (queue == null || driver == null || inf == null || !File.Exists(inf = inf.Replace('\\', '/')) || !ports.Any(l => l.StartsWith(port + "|")))
             return 1;
         string text = File.ReadAllText(inf);
         var version = Regex.Match(text, @"DriverVer\s*=\s*[^,\r\n]*,\s*([\d.]+)");
         if (!text.Contains("\"" + driver + "\"") || !version.Success)
             return 1;
-        string drivers = Path.Combine(Environment.GetEnvironmentVariable("WIN32_STATE_DIR"), "drivers");
+        string drivers = Path.Combine(state, "drivers");
         if (!File.Exists(drivers) || !File.ReadAllLines(drivers).Any(l => l.StartsWith("3|" + driver + "|")))
             File.AppendAllText(drivers, "3|" + driver + "|Windows x64||||||||" + version.Groups[1].Value + "\n");
         var monitor = Regex.Match(text, "LanguageMonitor\\s*=\\s*\"([^,\"]+),([^\"]+)\"");
-        string monitors = Path.Combine(Environment.GetEnvironmentVariable("WIN32_STATE_DIR"), "monitors");
+        string monitors = Path.Combine(state, "monitors");
         if (monitor.Success && (!File.Exists(monitors) || !File.ReadAllLines(monitors).Contains(monitor.Groups[1].Value)))
         {
             File.AppendAllText(monitors, monitor.Groups[1].Value + "\n");
-            File.WriteAllText(Path.Combine(Environment.GetEnvironmentVariable("WIN32_STATE_DIR"), "System32", monitor.Groups[2].Value), "");
+            File.WriteAllText(Path.Combine(state, "System32", monitor.Groups[2].Value), "");
         }
-        // the PPD's NickName is the driver name CUPS reports as printer-make-and-model
+        // the QL-111's stand-in PPD with this driver's name as NickName, which CUPS reports as
+        // printer-make-and-model
         string ppd = Path.GetTempFileName();
-        File.WriteAllText(ppd, string.Join("\n", "*PPD-Adobe: \"4.3\"", "*FormatVersion: \"4.3\"", "*FileVersion: \"1.0\"",
-            "*LanguageVersion: English", "*LanguageEncoding: ISOLatin1", "*PCFileName: \"DRIVER.PPD\"", "*Manufacturer: \"FenmeNo\"",
-            "*Product: \"(" + driver + ")\"", "*ModelName: \"" + driver + "\"", "*ShortNickName: \"" + driver + "\"", "*NickName: \"" + driver + "\"",
-            "*PSVersion: \"(3010.000) 0\"", "*LanguageLevel: \"3\"", "*ColorDevice: True", "*DefaultColorSpace: RGB", "*FileSystem: False",
-            "*Throughput: \"1\"", "*LandscapeOrientation: Plus90", "*TTRasterizer: Type42", "*OpenUI *PageSize: PickOne", "*DefaultPageSize: Label",
-            "*PageSize Label/Label: \"<</PageSize[288 432]>>setpagedevice\"", "*CloseUI: *PageSize", "*DefaultImageableArea: Label",
-            "*ImageableArea Label/Label: \"0 0 288 432\"", "*DefaultPaperDimension: Label", "*PaperDimension Label/Label: \"288 432\"", ""));
+        using (var reader = new StreamReader(Assembly.GetExecutingAssembly().GetManifestResourceStream("QL111.ppd")))
+            File.WriteAllText(ppd, reader.ReadToEnd().Replace("FenmeNo QL-111", driver));
         string address = port.Substring(port.IndexOf('_') + 1);
         Run("lpadmin", "-p \"" + queue + "\" -E -v socket://" + address + " -P " + ppd);
         File.Delete(ppd);
