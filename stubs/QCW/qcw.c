@@ -541,7 +541,7 @@ int SetHeadAdjustments(port_t *port, int bracket, const signed char *values)
 }
 
 /* Mirrors QLSCFT_NETWORKINFO */
-typedef struct { int iDHCP; char cMACAddr[18], cIPAddr[16], cSubnet[16], cGateway[16]; } network_t;
+typedef struct { int iDHCP; char cMACAddr[17], cIPAddr[16], cSubnet[16], cGateway[16]; } network_t;
 
 int GetNetworkSettings(port_t *port, network_t *info)
 {
@@ -550,7 +550,7 @@ int GetNetworkSettings(port_t *port, network_t *info)
         return QCW_ERR_NO_PRINTER;
     memset(info, 0, sizeof *info);
     info->iDHCP = (int)get_int(&st, "dhcp");
-    strncpy(info->cMACAddr, get_str(&st, "mac"), sizeof info->cMACAddr - 1);
+    strncpy(info->cMACAddr, get_str(&st, "mac"), sizeof info->cMACAddr);
     strncpy(info->cIPAddr, get_str(&st, "ip"), sizeof info->cIPAddr - 1);
     strncpy(info->cSubnet, get_str(&st, "subnet"), sizeof info->cSubnet - 1);
     strncpy(info->cGateway, get_str(&st, "gateway"), sizeof info->cGateway - 1);

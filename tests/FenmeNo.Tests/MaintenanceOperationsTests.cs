@@ -16,7 +16,7 @@ namespace FenmeNo.Tests
     {
         private const string sState = "status=0\nserial=QL1110042\nfirmware=2.3.1\nblack=80\ncyan=45\nmagenta=60\nyellow=20\nwaste=35\n" +
             "tof_gap=120\ntof_reflective=85\ncut_pos=125\nstop_pos=-30\nsleep_time=15\ndeep_time=60\nhigh_suction=1\nauto_clean=1\nauto_clean_pages=500\n" +
-            "blade_cleaner=457\npurge_unit=120\ntransport=100\nfanfold=1\nheavy_color=0\nhead_large=1,-2,0,0,3,1,-1,2\n" +
+            "blade_cleaner=457\npurge_unit=120\ntransport=100\nfanfold=1\nheavy_color=0\nhead_large=1,-2,0,0,3,1,-1,2\nhead_medium=5,6,-7,8,1,2,3,-4\n" +
             "mac=00:11:22:33:44:55\nip=192.0.2.10\nsubnet=255.255.255.0\ngateway=192.0.2.1\ndhcp=1\n" +
             "error_history=01A3@2026-11-02 10:15:00;0042@2026-12-01 08:00:00\nfatal_history=0301@2026-11-20 14:30:00\n" +
             "desc_01A3=Label jam|Open the cover\ndesc_0301=Printhead failure\n";
@@ -131,24 +131,43 @@ namespace FenmeNo.Tests
             Click("tabTestPrint", "btnPrintPrinterSettings");
             string sPrinted = File.ReadAllText(sPrinterFile + ".printed");
             Assert.StartsWith("[nozzle check pattern]\nFenmeNo QL-111\r\nFirmware version", sPrinted);
+            Assert.EndsWith("Default gateway-------------------- 192.0.2.1\r\n\n", sPrinted);
         }
 
         [Fact]
-        public void Registration_WritesTheChosenBracketAndPrintsItsPattern()
+        public void Registration_ShowsAndWritesTheChosenBracketPrintsItsPatternAndWaitsForABusyPrinter()
         {
+            string sShown = null, sBusy = null;
+            bool bReadOnOpen = false;
             AnswerDialogs(() => Click("tabAdjustments", "btnStandardRegistration"), dialog =>
             {
-                dialog.Controls.OfType<ComboBox>().Single().SelectedIndex = 1;
                 NumericUpDown[] values = dialog.Controls.OfType<NumericUpDown>().ToArray();
-                values[0].Value = -5;
-                values[7].Value = 4;
+                bReadOnOpen = PumpUntil(() => values[1].Value == -2);
+                dialog.Controls.OfType<ComboBox>().Single().SelectedIndex = 1;
+                sShown = string.Join(",", values.Select(v => v.Value));
+                values[0].Value = 9;
                 AnswerNextDialog(() => Find<Button>(dialog, "Write").PerformClick());
                 Find<Button>(dialog, "Print Pattern").PerformClick();
+                // closing the waiting box cancels the write
+                File.WriteAllText(sPrinterFile, File.ReadAllText(sPrinterFile).Replace("status=0", "status=1"));
+                values[1].Value = 0;
+                sBusy = AnswerNextDialog(() => Find<Button>(dialog, "Write").PerformClick());
                 dialog.Close();
             });
-            Assert.Equal("-5,0,0,0,0,0,0,4", State("head_medium"));
+            Assert.True(bReadOnOpen);
+            Assert.Equal("5,6,-7,8,1,2,3,-4", sShown);
+            Assert.Equal("9,6,-7,8,1,2,3,-4", State("head_medium"));
             Assert.Equal("1,-2,0,0,3,1,-1,2", State("head_large"));
             Assert.Equal("[standard registration pattern]\n", File.ReadAllText(sPrinterFile + ".printed"));
+            Assert.Contains("The printer is busy or not answering.", sBusy);
+
+            string[] sShownForMissingDot = null;
+            AnswerDialogs(() => Click("tabAdjustments", "btnPrintMissingDotPattern"), dialog =>
+            {
+                sShownForMissingDot = dialog.Controls.Cast<Control>().Where(c => c.Visible).Select(c => c.Text).ToArray();
+                dialog.Close();
+            });
+            Assert.Equal(new[] { "Print Pattern", "Close" }, sShownForMissingDot);
         }
 
         [Fact]
@@ -165,6 +184,8 @@ namespace FenmeNo.Tests
             string sSettings = File.ReadAllText(ClickAndSave("tabSystemLogs", "btnSavePrinterSettings"));
             Assert.Contains("Fanfold mode----------------------- Enabled\r\nHeavy colour mode------------------ Disabled\r\n", sSettings);
             Assert.Contains("Blade cleaner---------------------- 45.7%", sSettings);
+            // compared by code, as a culture comparison skips NUL characters
+            Assert.Contains("MAC address------------------------ 00:11:22:33:44:55\r\n", sSettings, StringComparison.Ordinal);
             Assert.Contains("IP address------------------------- 192.0.2.10\r\n", sSettings);
 
             Assert.Contains("serial=QL1110042", File.ReadAllText(ClickAndSave("tabSystemLogs", "btnSaveManufacturerLogs")));

@@ -38,6 +38,13 @@ namespace TalvoZo
             btnWrite.Visible = bRegistration;
             foreach (NumericUpDown ud in udAdjustments)
                 ud.Visible = bRegistration;
+            // the chosen bracket's adjustments are read when the dialog opens and when the
+            // bracket changes, so Write sends what is shown
+            if (bRegistration)
+            {
+                this.Shown += new EventHandler(this.btnRead_Click);
+                cmbBracket.SelectedIndexChanged += new EventHandler(this.btnRead_Click);
+            }
         }
 
         private HEADADJUSTMENTBRACKET Bracket
@@ -46,18 +53,12 @@ namespace TalvoZo
         }
 
         /// <summary>
-        /// Runs a worker; shows the message and the error code when it fails.
+        /// Runs a worker; a busy printer is waited for and a failure is shown as the main
+        /// window's operations do.
         /// </summary>
         private bool Run(DoWorkEventHandler hFunction, object oArg, string sErrorMessage)
         {
-            BackgroundWorkerFunctions.CreateAndRunWorker(hFunction, oArg);
-            if (GlobalData.iBackgroundWorkResult != 0)
-            {
-                MessageBoxEx.Show(this, sErrorMessage + "\n" + Strings.STR_ERROR_CODE + " " + GlobalData.iBackgroundWorkResult.ToString("X"),
-                                  Strings.STR_ERROR, MessageBoxButtons.OK, MessageBoxIcon.Error);
-                return false;
-            }
-            return true;
+            return SharedFunctions.RunAndCheckSuccess(this, hFunction, oArg, sErrorMessage);
         }
 
         private void btnPrintPattern_Click(object sender, EventArgs e)
@@ -118,6 +119,7 @@ namespace TalvoZo
                 lbl.Location = new Point(12 + 200 * (i % 2), 46 + 26 * (i / 2));
                 lbl.Size = new Size(90, 20);
                 lbl.Text = sLabels[i];
+                lbl.Visible = (eType != ADJUSTMENTTYPE.MISSINGDOT);
                 this.udAdjustments[i] = new NumericUpDown();
                 this.udAdjustments[i].Location = new Point(104 + 200 * (i % 2), 44 + 26 * (i / 2));
                 this.udAdjustments[i].Size = new Size(60, 20);

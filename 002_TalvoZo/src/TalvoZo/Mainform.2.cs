@@ -244,8 +244,8 @@ namespace TalvoZo
             sSettings += (Strings.STR_PRNTSET_NETWORKSETTINGS).PadRight(35, '-') + "\r\n";            
             sSettings += "\r\n";
             sSettings += (Strings.STR_PRNTSET_MAC).PadRight(35, '-') + " ";
-            // The MAC array is copied in full, including any trailing NUL characters. The IP
-            // fields below are cut at the first NUL.
+            // The MAC array holds exactly the 17 characters of the address, so it is copied in
+            // full. The IP fields below are cut at the first NUL.
             sSettings += new string(structCurrNetworkInfo.cMACAddr) + "\r\n";
             sSettings += (Strings.STR_PRNTSET_ISDHCP).PadRight(35, '-') + " ";
             sSettings += sDHCP + "\r\n";

@@ -84,12 +84,7 @@ namespace TalvoZo
         /// </summary>
         private void ResetCount(int iConsumable)
         {
-            BackgroundWorkerFunctions.CreateAndRunWorker(new DoWorkEventHandler(BackgroundWorkerFunctions.bw_ResetConsumableCount), iConsumable);
-            if (GlobalData.iBackgroundWorkResult != 0)
-            {
-                MessageBoxEx.Show(this, Strings.STR_ERROR_SET + "\n" + Strings.STR_ERROR_CODE + " " + GlobalData.iBackgroundWorkResult.ToString("X"),
-                                  Strings.STR_ERROR, MessageBoxButtons.OK, MessageBoxIcon.Error);
-            }
+            SharedFunctions.RunAndCheckSuccess(this, new DoWorkEventHandler(BackgroundWorkerFunctions.bw_ResetConsumableCount), iConsumable, Strings.STR_ERROR_SET);
         }
 
         private void InitializeComponent()

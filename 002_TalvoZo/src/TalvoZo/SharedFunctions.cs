@@ -297,6 +297,22 @@ namespace TalvoZo
             return true;
         }
 
+        /// <summary>
+        /// Runs a printer call from a dialog and checks its result with CheckSuccess, with a
+        /// progress window of the dialog's own; true when the call succeeded.
+        /// </summary>
+        public static bool RunAndCheckSuccess(Form frmCallingForm, System.ComponentModel.DoWorkEventHandler hFunction, object oArg, string msg)
+        {
+            Timer timer = new Timer();
+            BackgroundWorkerFunctions.frmOperationInProgress = new OperationInProgress(Strings.STR_OPERATIONINPROGRESS, Strings.STR_SENDINGDATA);
+            BackgroundWorkerFunctions.frmOperationInProgress.Owner = frmCallingForm;
+            BackgroundWorkerFunctions.CreateAndRunWorker(hFunction, oArg);
+            bool bSuccess = CheckSuccess(frmCallingForm, GlobalData.iBackgroundWorkResult, msg, ref timer, null);
+            timer.Dispose();
+            BackgroundWorkerFunctions.frmOperationInProgress.Close();
+            return bSuccess;
+        }
+
         public static void FillPrinterCombo(ComboBox cmbComboBox)
         {
             cmbComboBox.Items.Clear();

@@ -91,14 +91,15 @@ namespace QlsCftWrapperInterface
     };
 
     /// <summary>
-    /// The address fields are NUL-terminated single-byte strings. The parameterless constructor
+    /// The MAC address holds exactly its 17 characters; the other address fields are
+    /// NUL-terminated single-byte strings. The parameterless constructor
     /// allocates them, so a struct that no read filled holds only NULs.
     /// </summary>
     [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Ansi)]
     public struct QLSCFT_NETWORKINFO
     {
         public Int32 iDHCP;            /* 1 = DHCP, else static */
-        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 18)]
+        [MarshalAs(UnmanagedType.ByValArray, SizeConst = 17)]
         public char[] cMACAddr;
         [MarshalAs(UnmanagedType.ByValArray, SizeConst = 16)]
         public char[] cIPAddr;
@@ -110,7 +111,7 @@ namespace QlsCftWrapperInterface
         public QLSCFT_NETWORKINFO()
         {
             iDHCP = 0;
-            cMACAddr = new char[18];
+            cMACAddr = new char[17];
             cIPAddr = new char[16];
             cSubnet = new char[16];
             cGateway = new char[16];
