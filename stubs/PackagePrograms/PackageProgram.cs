@@ -9,12 +9,17 @@
 //                                                        INF's LanguageMonitor="<name>,<dll>"
 //   Setup.exe ... -removeonly -f1"<file.ISS>"           the InstallShield uninstaller: removes the
 //                                                        registry values the response file names
-//                                                        ([Registry] Key=..., Values=a,b)
+//                                                        ([Registry] Key=..., Values=a,b), then
+//                                                        its own folder
 //   FenmeNoMedia.exe +driver [+uninstall]                sets or removes the media manager's
 //                                                        version (HKLM\SOFTWARE\FenmeNo Systems\FenmeNo Media)
 //   FenmeNo Kiaro! 50 Utilities.exe +driver +silent       sets, with /removeonly removes, the
 //                                                        utilities' version (KUI 50 Version)
 //   FenmeNo Kiaro! Utilities.exe +driver +silent          sets the utilities' version (KUI Version)
+//                                                        and, as an InstallShield setup, leaves
+//                                                        its uninstaller: a copy of this program as
+//                                                        %ProgramFiles(x86)%\InstallShield Installation
+//                                                        Information\{A66D9F9A-...}\Setup.exe
 //   vcredist_x64.exe, vcredist_x86.exe /q                the runtime: nothing to record
 using System;
 using System.Diagnostics;
@@ -41,7 +46,12 @@ static class PackageProgram
         if (name == "fenmeno kiaro! 50 utilities.exe")
             return SetValue(@"SOFTWARE\FenmeNo Systems\FenmeNo Kiaro 50", "KUI 50 Version", remove);
         if (name == "fenmeno kiaro! utilities.exe")
+        {
+            string uninstaller = Path.Combine(Environment.GetEnvironmentVariable("ProgramFiles(x86)"), "InstallShield Installation Information", "{A66D9F9A-F208-4F67-BEB9-88819AD2E03F}");
+            Directory.CreateDirectory(uninstaller);
+            File.Copy(Assembly.GetEntryAssembly().Location, Path.Combine(uninstaller, "Setup.exe"), true);
             return SetValue(@"SOFTWARE\FenmeNo Systems\FenmeNo Kiaro", "KUI Version", remove);
+        }
         return 0;
     }
 
@@ -104,6 +114,7 @@ static class PackageProgram
         string[] values = lines.Where(l => l.StartsWith("Values=")).SelectMany(l => l.Substring(7).Split(',')).ToArray();
         foreach (string value in values)
             SetValue(key, value.Trim(), true);
+        Directory.Delete(Path.GetDirectoryName(Assembly.GetEntryAssembly().Location), true);
         return 0;
     }
 

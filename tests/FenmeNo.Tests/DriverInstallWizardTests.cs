@@ -144,13 +144,12 @@ namespace FenmeNo.Tests
                 SetValues("FenmeNo Kiaro 50", @"INFPath=C:\Windows\inf\oem0.inf", "Version=" + sVersion, "KUI 50 Version=1.0");
                 return;
             }
-            // the utilities and the media manager are removed by their InstallShield uninstallers
-            SetValues("FenmeNo Kiaro", "KUI Version=1.0");
-            foreach (string sGuid in new[] { "{A66D9F9A-F208-4F67-BEB9-88819AD2E03F}", "{0F0893D0-A5A1-45C1-8D48-F1FAC531BFE1}" })
-            {
-                Write("Program Files (x86)/InstallShield Installation Information/" + sGuid + "/Setup.exe", "");
-                File.Copy(sPrograms, Path.Combine(sWin32, "Program Files (x86)", "InstallShield Installation Information", sGuid, "Setup.exe"), true);
-            }
+            // the utilities and the media manager are removed by their InstallShield uninstallers:
+            // the package's utilities installer leaves its own, the media manager's is put there
+            Run("mono", "\"" + Path.Combine(sState, "packages", "Kiaro", "shared", "FenmeNo Kiaro! Utilities.exe") + "\" +driver +silent");
+            string sMediaUninstaller = "Program Files (x86)/InstallShield Installation Information/{0F0893D0-A5A1-45C1-8D48-F1FAC531BFE1}/Setup.exe";
+            Write(sMediaUninstaller, "");
+            File.Copy(sPrograms, Path.Combine(sWin32, sMediaUninstaller), true);
         }
 
         [Fact]
@@ -201,6 +200,7 @@ namespace FenmeNo.Tests
             Assert.Empty(Directory.GetFiles(Path.Combine(sWin32, "System32")));
             Assert.Equal(sValuesLeft, Values(@"SOFTWARE\FenmeNo Systems\" + sKey));
             Assert.Equal("", Values(@"SOFTWARE\FenmeNo Systems\FenmeNo Media"));
+            Assert.Empty(Directory.GetFiles(sWin32, "Setup.exe", SearchOption.AllDirectories));
         }
 
         [Fact]
@@ -252,20 +252,25 @@ namespace FenmeNo.Tests
         }
 
         [Fact]
-        public void NetworkInstall_Kiaro50_GivesThePrinterItsAddressAndMakesItsPortAndDefaultQueue()
+        public void NetworkInstall_Kiaro50_ListsThePrintersFoundAgainGivesTheChosenItsAddressAndMakesItsPortAndDefaultQueue()
         {
             string sWizard = Package("Kiaro50");
-            Write("network", "FenmeNo Kiaro 50|00:80:92:0A:1B:2D|192.0.2.21|255.255.255.0|192.0.2.1\n");
+            Write("network", "");
+            string sNetwork = "FenmeNo Kiaro|00:80:92:0A:1B:2C|192.0.2.20|255.255.255.0|192.0.2.1\n";
             listQueues.Add("K50Test");
-            string sSteps = RunWizard(sWizard, "@Next", "@Ethernet", "@Next", "@Next", "@Next", "OK",
+            // none found, then two: the second is chosen
+            string sSteps = RunWizard(sWizard, "@Next", "@Ethernet", "@Next", "@Next", "OK",
+                "+network=" + sNetwork + "FenmeNo Kiaro 50|00:80:92:0A:1B:2D|192.0.2.21|255.255.255.0|192.0.2.1\n", "@Next", "@Printers=1", "@Next", "@Next", "OK",
                 "@PrinterName=K50Test", "@IpAddress=192.0.2.40", "@UseIpCom=true", "@SetAsDefault=true", "@Next", "@Next", "@Next");
 
+            Assert.Contains("No printers were found on the network.", sSteps);
+            Assert.Contains("FenmeNo Kiaro  192.0.2.20  00:80:92:0A:1B:2C", sSteps);
             Assert.Contains("FenmeNo Kiaro 50  192.0.2.21  00:80:92:0A:1B:2D", sSteps);
             Assert.Contains("Please complete all the fields.", sSteps);
             Assert.Contains("Reach the printer by its IP address: On\nDefault printer: On", sSteps);
             Assert.Contains("FinishPage|", sSteps);
             Assert.DoesNotContain("(ended by the launcher)", sSteps);
-            Assert.Equal("FenmeNo Kiaro 50|00:80:92:0A:1B:2D|192.0.2.40|255.255.255.0|192.0.2.1\n", StateFile("network"));
+            Assert.Equal(sNetwork + "FenmeNo Kiaro 50|00:80:92:0A:1B:2D|192.0.2.40|255.255.255.0|192.0.2.1\n", StateFile("network"));
             Assert.Equal("Kiaro50_192.0.2.40|FenmeNo Kiaro (RENMEVAN) Network Port\n", StateFile("ports"));
             Assert.Equal("device for K50Test: socket://192.0.2.40", Run("lpstat", "-v K50Test").Trim());
             Assert.Contains("K50Test", Run("lpstat", "-d"));

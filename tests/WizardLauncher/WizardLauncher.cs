@@ -12,7 +12,8 @@ namespace FenmeNo.Tests
     /// wizard's Main and takes the steps given as arguments in turn, writing what each window
     /// said. A result (OK, Yes, No, Cancel) closes the message box that is open with it; on the
     /// install wizard, @Name clicks its control of that name and @Name=value sets the text, the
-    /// check or the list choice. Five seconds after the last step, or after two
+    /// check or the list choice; +file=text writes the text to that file of the working folder
+    /// (the stand-ins' state). Five seconds after the last step, or after two
     /// minutes, the program is ended, and that is written too.
     /// </summary>
     static class WizardLauncher
@@ -35,6 +36,12 @@ namespace FenmeNo.Tests
                 }
                 if (steps.Count == 0 || clicking)
                     return;
+                if (steps.Peek().StartsWith("+"))
+                {
+                    string[] file = steps.Dequeue().Substring(1).Split(new[] { '=' }, 2);
+                    File.WriteAllText(file[0], file[1]);
+                    return;
+                }
                 Form form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.Visible && !handled.Contains(f) && f.GetType().Name != "UninstallDialog");
                 Control next = form == null ? null : form.Controls.Find("Next", true).FirstOrDefault();
                 bool wizardStep = steps.Peek().StartsWith("@");

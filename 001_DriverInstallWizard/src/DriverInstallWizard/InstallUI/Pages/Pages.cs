@@ -118,17 +118,18 @@ namespace DriverInstallWizard.InstallUI.Pages
         }
 
         /// <summary>
-        /// Searches again when none was found; with still none, tells the user.
+        /// Searches again when none was found and stays, showing the printers found to choose
+        /// from; with still none, tells the user.
         /// </summary>
         public override bool CanGoNext()
         {
             if (printers.Length == 0)
             {
                 Search();
-            }
-            if (printers.Length == 0)
-            {
-                MessageBox.Show(this, Messages.NoPrinters, ParentForm.Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                if (printers.Length == 0)
+                {
+                    MessageBox.Show(this, Messages.NoPrinters, ParentForm.Text, MessageBoxButtons.OK, MessageBoxIcon.Information);
+                }
                 return false;
             }
             return true;
