@@ -30,7 +30,7 @@ namespace System.Management
         public string QueryString { get; set; }
     }
 
-    public class ManagementObject
+    public class ManagementObject : IDisposable
     {
         private readonly Dictionary<string, object> m_properties;
 
@@ -48,6 +48,8 @@ namespace System.Management
                 return value;
             }
         }
+
+        public void Dispose() { }
     }
 
     public class ManagementException : SystemException
@@ -55,7 +57,7 @@ namespace System.Management
         public ManagementException(string message) : base(message) { }
     }
 
-    public class ManagementObjectCollection : IEnumerable
+    public class ManagementObjectCollection : IEnumerable, IDisposable
     {
         private readonly List<ManagementObject> m_objects;
 
@@ -67,9 +69,11 @@ namespace System.Management
         public int Count => m_objects.Count;
 
         public IEnumerator GetEnumerator() => m_objects.GetEnumerator();
+
+        public void Dispose() { }
     }
 
-    public class ManagementObjectSearcher
+    public class ManagementObjectSearcher : IDisposable
     {
         private readonly string m_query;
 
@@ -79,6 +83,8 @@ namespace System.Management
         }
 
         public ManagementObjectSearcher(ManagementScope scope, SelectQuery query) : this(query.QueryString) { }
+
+        public void Dispose() { }
 
         public ManagementObjectCollection Get()
         {

@@ -191,6 +191,9 @@ namespace FenmeNo.Tests
         {
             string sWizard = Package(sModel);
             Install(sModel, sVersion);
+            // a staged inf with no DriverVer line is removed too
+            string sStaged = Path.Combine(sWin32, "C:", "Windows", "inf", "oem0.inf");
+            File.WriteAllText(sStaged, Regex.Replace(File.ReadAllText(sStaged), "DriverVer=.*\n", ""));
             string sMessages = RunWizard(sWizard, DialogResult.No, DialogResult.OK);
 
             Assert.Contains("The driver was removed.", sMessages);

@@ -1,6 +1,7 @@
 using System;
 using System.Runtime;
 using System.Runtime.InteropServices;
+using System.Text;
 
 namespace DriverInstallWizard.Interop
 {
@@ -19,12 +20,16 @@ namespace DriverInstallWizard.Interop
             [MarshalAs(UnmanagedType.LPTStr)] string DriverPackageInfPath,
             int Flags);
 
+        /// <summary>
+        /// pDestInfPath receives the package's path in the driver store; pNumOfChars passes its
+        /// capacity in and returns the length needed.
+        /// </summary>
         [DllImport("DIFxAPI32.dll", SetLastError = true, CharSet = CharSet.Auto)]
         public static extern int
         DriverPackageGetPath(
             [MarshalAs(UnmanagedType.LPTStr)] string DriverPackageInfPath,
-            [MarshalAs(UnmanagedType.LPTStr)] string pDestInfPath,
-            out int pNumOfChars);
+            StringBuilder pDestInfPath,
+            ref int pNumOfChars);
 
         /// <summary>
         /// pNeedReboot reports whether a restart is needed to finish removing the package.

@@ -23,8 +23,12 @@ namespace DriverInstallWizard.Printer
                                   ServiceName = "Spooler",
                                   MachineName = SystemInformation.ComputerName
                               };
-            service.Stop();
-            service.WaitForStatus(ServiceControllerStatus.Stopped);
+            // Stop throws on a stopped service, so a stopped spooler is only started.
+            if (service.Status != ServiceControllerStatus.Stopped)
+            {
+                service.Stop();
+                service.WaitForStatus(ServiceControllerStatus.Stopped);
+            }
             service.Start();
             service.WaitForStatus(ServiceControllerStatus.Running);
         }
@@ -89,11 +93,11 @@ namespace DriverInstallWizard.Printer
         }
 
         /// <summary>
-        /// A 32-bit process on 64-bit Windows gets false.
+        /// The bitness of Windows itself, so a 32-bit process on 64-bit Windows gets true.
         /// </summary>
         public static bool Is64BitOS()
         {
-            return IntPtr.Size == 8;
+            return Environment.Is64BitOperatingSystem;
         }
 
         /// <summary>

@@ -19,7 +19,7 @@ namespace DriverInstallWizard.Printer.Kiaro
 {
     /// <summary>
     /// Installer for the Kiaro model. The constructor fixes the INF path and the files required per
-    /// process bitness, and the class builds the wizard flow for a first install or for adding a
+    /// OS bitness, and the class builds the wizard flow for a first install or for adding a
     /// printer.
     /// </summary>
     internal class Installer : Printer.Installer
@@ -30,9 +30,8 @@ namespace DriverInstallWizard.Printer.Kiaro
             modelName = "FenmeNo Kiaro";
             displayName = "FenmeNo Kiaro!";
 
-            // This tests the process bitness, not the OS, so a 32-bit process on 64-bit Windows
-            // takes the 32-bit branch. Only the 64-bit list also requires the 32-bit
-            // cftnwif_ql.dll under ..\32-bit.
+            // This tests the bitness of Windows, not of the process. Only the 64-bit list also
+            // requires the 32-bit cftnwif_ql.dll under ..\32-bit.
             if (Utility.Is64BitOS())
             {
                 // exePath is joined by plain concatenation, so it must end with a separator. For
@@ -158,7 +157,7 @@ namespace DriverInstallWizard.Printer.Kiaro
         }
         /// <summary>
         /// Stops the spooler so the destination can be replaced, then blocks until it reports
-        /// Running again.
+        /// Running again, also when the copy fails.
         /// </summary>
         protected static void StoppedSpoolerCopy(string src, string dest)
         {
@@ -168,12 +167,19 @@ namespace DriverInstallWizard.Printer.Kiaro
             service.Stop();
             service.WaitForStatus(ServiceControllerStatus.Stopped);
 
-            // Waits one more second after Stopped is reported before the file is touched.
-            Thread.Sleep(1000);
-            Utility.DeleteFile(dest);
-            File.Copy(src, dest, true);
-            service.Start();
-            service.WaitForStatus(ServiceControllerStatus.Running);
+            try
+            {
+                // Waits one more second after Stopped is reported before the file is touched.
+                Thread.Sleep(1000);
+                Utility.DeleteFile(dest);
+                File.Copy(src, dest, true);
+            }
+            finally
+            {
+                service.Start();
+                service.WaitForStatus(ServiceControllerStatus.Running);
+                service.Dispose();
+            }
         }
 
         /// <summary>

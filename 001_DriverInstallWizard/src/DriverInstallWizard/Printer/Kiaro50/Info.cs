@@ -218,7 +218,7 @@ namespace DriverInstallWizard.Printer.Kiaro50 {
 
         /// <summary>
         /// The spooler is stopped so a destination file it has loaded can be replaced, then started
-        /// again.
+        /// again, also when the copy fails.
         /// </summary>
         protected static void StoppedSpoolerCopy(string src, string dest) {
             ServiceController sc = new ServiceController();
@@ -229,16 +229,19 @@ namespace DriverInstallWizard.Printer.Kiaro50 {
             sc.Stop();
             sc.WaitForStatus(ServiceControllerStatus.Stopped);
 
-            // just to be safe
-            Thread.Sleep(1000);
+            try {
+                // just to be safe
+                Thread.Sleep(1000);
 
-            // The old file is deleted before the overwrite copy.
-            Utility.DeleteFile(dest);
-            File.Copy(src, dest, true);
-
-            // start back up again
-            sc.Start();
-            sc.WaitForStatus(ServiceControllerStatus.Running);
+                // The old file is deleted before the overwrite copy.
+                Utility.DeleteFile(dest);
+                File.Copy(src, dest, true);
+            } finally {
+                // start back up again
+                sc.Start();
+                sc.WaitForStatus(ServiceControllerStatus.Running);
+                sc.Dispose();
+            }
         }
 
         public override SolidMachine<WizardTrigger> GetInstallWizardStateMachine(

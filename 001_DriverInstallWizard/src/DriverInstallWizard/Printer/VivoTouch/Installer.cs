@@ -82,7 +82,7 @@ namespace DriverInstallWizard.Printer.VivoTouch
 		/// <summary>
 		/// The spooler holds files it has loaded, so it is stopped before the target is replaced
 		/// and started again afterwards. The extra second gives the stopped process time to release
-		/// its handles.
+		/// its handles. The spooler is started again also when the copy fails.
 		/// </summary>
 		protected static void StoppedSpoolerCopy(string src, string dest)
 		{
@@ -91,11 +91,18 @@ namespace DriverInstallWizard.Printer.VivoTouch
 			spoolerService.MachineName = SystemInformation.ComputerName;
 			spoolerService.Stop();
 			spoolerService.WaitForStatus(System.ServiceProcess.ServiceControllerStatus.Stopped);
-			System.Threading.Thread.Sleep(1000);
-			Utility.DeleteFile(dest);
-			File.Copy(src, dest, true);
-			spoolerService.Start();
-			spoolerService.WaitForStatus(System.ServiceProcess.ServiceControllerStatus.Running);
+			try
+			{
+				System.Threading.Thread.Sleep(1000);
+				Utility.DeleteFile(dest);
+				File.Copy(src, dest, true);
+			}
+			finally
+			{
+				spoolerService.Start();
+				spoolerService.WaitForStatus(System.ServiceProcess.ServiceControllerStatus.Running);
+				spoolerService.Dispose();
+			}
 		}
 
 		override protected void PostInstall()

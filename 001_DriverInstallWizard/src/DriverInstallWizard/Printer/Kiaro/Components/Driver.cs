@@ -170,8 +170,8 @@ namespace DriverInstallWizard.Printer.Kiaro.Components
         }
 
         /// <summary>
-        /// Returns "0.0" when the inf cannot be opened or its DriverVer line has fewer than two
-        /// fields.
+        /// Returns "0.0" when the inf cannot be opened or its DriverVer line is missing or has fewer
+        /// than two fields.
         /// </summary>
         private string GetInfVersion( string infPath )
         {
@@ -182,7 +182,7 @@ namespace DriverInstallWizard.Printer.Kiaro.Components
             {
                 var line = infFile.FindFirstKey( "Version", "DriverVer" );
                 // Field 2 of DriverVer is read as the version, after the date in field 1.
-                if( line.GetFieldCount() >= 2 )
+                if( line != null && line.GetFieldCount() >= 2 )
                 {
                     version = line.GetString(2);
                 }

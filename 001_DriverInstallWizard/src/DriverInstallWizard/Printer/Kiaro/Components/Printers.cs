@@ -27,10 +27,11 @@ namespace DriverInstallWizard.Printer.Kiaro.Components
             // along with this model.
             string queryString = string.Format("Select Name from Win32_Printer Where DriverName Like '%{0}' or DriverName Like '%{1}'",
                                                Info._modelName, "FenmeNo Kiaro D");
-            var query = new ManagementObjectSearcher(queryString);
-            ManagementObjectCollection results = query.Get();
-
-            return ( results.Count > 0);
+            using (var query = new ManagementObjectSearcher(queryString))
+            using (ManagementObjectCollection results = query.Get())
+            {
+                return ( results.Count > 0);
+            }
         }
 
         /// <summary>
@@ -40,16 +41,18 @@ namespace DriverInstallWizard.Printer.Kiaro.Components
         {
             string queryString = string.Format("Select * from Win32_Printer Where DriverName Like '%{0}' or DriverName Like '%{1}'",
                                                Info._modelName, "FenmeNo Kiaro D");
-            var query = new ManagementObjectSearcher(queryString);
-            ManagementObjectCollection results = query.Get();
-
-            foreach( ManagementObject result in results )
+            using (var query = new ManagementObjectSearcher(queryString))
+            using (ManagementObjectCollection results = query.Get())
             {
-                string command = "rundll32";
-                string args = "";
-                args += "printui.dll,PrintUIEntry /dl ";
-                args += "/n \"" + result["Name"] + "\" ";
-                Utility.RunCommand( command, args );
+                foreach( ManagementObject result in results )
+                {
+                    string command = "rundll32";
+                    string args = "";
+                    args += "printui.dll,PrintUIEntry /dl ";
+                    args += "/n \"" + result["Name"] + "\" ";
+                    Utility.RunCommand( command, args );
+                    result.Dispose();
+                }
             }
 
             return IsInstalled();

@@ -152,34 +152,35 @@ namespace DriverInstallWizard.Printer.Kiaro50.Components {
 
         public bool IsInstalled() {
             // search for a printer that uses either driver
-            ManagementObjectSearcher printerSearch = new ManagementObjectSearcher(
+            using (ManagementObjectSearcher printerSearch = new ManagementObjectSearcher(
                     string.Format("Select Name from Win32_Printer Where " +
                                   "DriverName Like '%{0}' or DriverName Like '%{1}'",
-                                  "FenmeNo Kiaro 50", "FenmeNo Kiaro 50D"));
+                                  "FenmeNo Kiaro 50", "FenmeNo Kiaro 50D")))
             // The LIKE patterns have a leading % only, so driver names must end with the model
             // string.
-            ManagementObjectCollection printerCollection = printerSearch.Get();
-
-            return (printerCollection.Count != 0);
+            using (ManagementObjectCollection printerCollection = printerSearch.Get()) {
+                return (printerCollection.Count != 0);
+            }
         }
 
         public bool Uninstall() {
             // search for all printers that use either driver
-            ManagementObjectSearcher printerSearch = new ManagementObjectSearcher(
+            using (ManagementObjectSearcher printerSearch = new ManagementObjectSearcher(
                     string.Format("Select Name from Win32_Printer Where " +
                                   "DriverName Like '%{0}' or DriverName Like '%{1}'",
-                                  "FenmeNo Kiaro 50", "FenmeNo Kiaro 50D"));
-            ManagementObjectCollection printerCollection = printerSearch.Get();
-
-            // delete each printer found
-            foreach (ManagementObject printer in printerCollection) {
-                const string rundll = "rundll32";
-                string args = "";
-                args += "printui.dll,PrintUIEntry /dl ";
-                // Quotes inside the printer name are escaped so the whole name stays one /n
-                // argument to PrintUIEntry.
-                args += "/n \"" + Convert.ToString(printer["Name"]).Replace("\"", "\\\"") + "\" ";
-                Utility.RunCommand(rundll, args);
+                                  "FenmeNo Kiaro 50", "FenmeNo Kiaro 50D")))
+            using (ManagementObjectCollection printerCollection = printerSearch.Get()) {
+                // delete each printer found
+                foreach (ManagementObject printer in printerCollection) {
+                    const string rundll = "rundll32";
+                    string args = "";
+                    args += "printui.dll,PrintUIEntry /dl ";
+                    // Quotes inside the printer name are escaped so the whole name stays one /n
+                    // argument to PrintUIEntry.
+                    args += "/n \"" + Convert.ToString(printer["Name"]).Replace("\"", "\\\"") + "\" ";
+                    Utility.RunCommand(rundll, args);
+                    printer.Dispose();
+                }
             }
 
             // True means at least one matching printer was still found after the deletions.
@@ -261,9 +262,11 @@ namespace DriverInstallWizard.Printer.Kiaro50.Components {
                 return true;
             }
 
-            ManagementObjectSearcher printerDriverSearch = new ManagementObjectSearcher(
-                    "SELECT * FROM Win32_PrinterDriver WHERE Name LIKE '%FenmeNo Kiaro 50%'");
-            return (printerDriverSearch.Get().Count != 0);
+            using (ManagementObjectSearcher printerDriverSearch = new ManagementObjectSearcher(
+                    "SELECT * FROM Win32_PrinterDriver WHERE Name LIKE '%FenmeNo Kiaro 50%'"))
+            using (ManagementObjectCollection printerDriverCollection = printerDriverSearch.Get()) {
+                return (printerDriverCollection.Count != 0);
+            }
         }
 
         public bool Uninstall() {

@@ -27,10 +27,11 @@ namespace DriverInstallWizard.Printer.VivoTouch.Components
             // queue on a driver whose name only ends with it also counts.
             string queryString = string.Format("Select Name from Win32_Printer Where DriverName Like '%{0}'",
                                                Info._modelName);
-            var query = new ManagementObjectSearcher(queryString);
-            ManagementObjectCollection results = query.Get();
-
-            return (results.Count > 0);
+            using (var query = new ManagementObjectSearcher(queryString))
+            using (ManagementObjectCollection results = query.Get())
+            {
+                return (results.Count > 0);
+            }
         }
 
         /// <summary>
@@ -40,18 +41,20 @@ namespace DriverInstallWizard.Printer.VivoTouch.Components
         public bool Uninstall()
         {
             string queryString = string.Format("Select Name from Win32_Printer Where DriverName Like '%{0}'", Info._modelName);
-            var query = new ManagementObjectSearcher(queryString);
-            ManagementObjectCollection results = query.Get();
-
-            foreach (ManagementObject result in results)
+            using (var query = new ManagementObjectSearcher(queryString))
+            using (ManagementObjectCollection results = query.Get())
             {
-                string command = "rundll32";
-                string args = "";
-                // printui /dl deletes one queue, named by /n; the quotes keep a queue name with
-                // spaces as one argument.
-                args += "printui.dll,PrintUIEntry /dl ";
-                args += "/n \"" + result["Name"] + "\" ";
-                Utility.RunCommand(command, args);
+                foreach (ManagementObject result in results)
+                {
+                    string command = "rundll32";
+                    string args = "";
+                    // printui /dl deletes one queue, named by /n; the quotes keep a queue name
+                    // with spaces as one argument.
+                    args += "printui.dll,PrintUIEntry /dl ";
+                    args += "/n \"" + result["Name"] + "\" ";
+                    Utility.RunCommand(command, args);
+                    result.Dispose();
+                }
             }
 
             return IsInstalled();

@@ -28,14 +28,15 @@ namespace DriverInstallWizard.Printer.VivoTouch.Components {
             }
 
             // search the printer driver list using WMI
-            ManagementObjectSearcher printerDriverSearch = new ManagementObjectSearcher(
+            using (ManagementObjectSearcher printerDriverSearch = new ManagementObjectSearcher(
                     string.Format("SELECT * " +
                                   "FROM Win32_PrinterDriver " +
                                   "WHERE Name LIKE '%{0}%'",
-                                  "FenmeNo Vivo Touch"));
-            ManagementObjectCollection printerDriverCollection =
-                printerDriverSearch.Get();
-            return (printerDriverCollection.Count != 0);
+                                  "FenmeNo Vivo Touch")))
+            using (ManagementObjectCollection printerDriverCollection =
+                printerDriverSearch.Get()) {
+                return (printerDriverCollection.Count != 0);
+            }
         }
 
         public bool Uninstall() {
