@@ -132,6 +132,11 @@ namespace FenmeNo.Tests
             string sPrinted = File.ReadAllText(sPrinterFile + ".printed");
             Assert.StartsWith("[nozzle check pattern]\nFenmeNo QL-111\r\nFirmware version", sPrinted);
             Assert.EndsWith("Default gateway-------------------- 192.0.2.1\r\n\n", sPrinted);
+
+            // a page the printer cannot print is reported
+            File.Delete(sPrinterFile + ".printed");
+            Directory.CreateDirectory(sPrinterFile + ".printed");
+            Assert.Contains("The pattern could not be printed.", AnswerNextDialog(() => Click("tabTestPrint", "btnPrintPrinterSettings")));
         }
 
         [Fact]
@@ -189,6 +194,19 @@ namespace FenmeNo.Tests
             Assert.Contains("IP address------------------------- 192.0.2.10\r\n", sSettings);
 
             Assert.Contains("serial=QL1110042", File.ReadAllText(ClickAndSave("tabSystemLogs", "btnSaveManufacturerLogs")));
+
+            // a printer that stops answering once the file is chosen: nothing is written or said to be done
+            string sPath = null;
+            string sSaid = AnswerDialogs(() => Control<Button>("btnSavePrinterSettings").PerformClick(), dialog =>
+            {
+                sPath = Path.Combine(Directory.GetCurrentDirectory(), Control<SaveFileDialog>("saveFileDialog1").FileName);
+                File.Delete(sPath);
+                File.Move(sPrinterFile, sPrinterFile + ".away");
+                Find<Button>(dialog, "Save").PerformClick();
+            }, Answer(DialogResult.Cancel), Answer(DialogResult.OK));
+            Assert.Contains("The printer is busy or not answering.", sSaid);
+            Assert.DoesNotContain("Done.", sSaid);
+            Assert.False(File.Exists(sPath));
         }
 
         [Fact]

@@ -402,9 +402,9 @@ namespace TalvoZo
 			// whatever serial and firmware values GlobalData already holds.
 			EndBackgroundWork();						
 			
-			// The first entry is used only when the list has more than one item. With zero or one
-			// item, the subject says "No Errors".
-			if (lstErrorHistory.Items.Count > 1)
+			// The first entry is used when the list has any item. With none, the subject says
+			// "No Errors".
+			if (lstErrorHistory.Items.Count > 0)
 				sErrorHistory = lstErrorHistory.Items[0].Text;
 			else
 				sErrorHistory = "No Errors";
@@ -466,10 +466,14 @@ namespace TalvoZo
 			FirmwareUpgrade frmFW = new FirmwareUpgrade();
 			
 			if (frmFW.ShowDialog() != DialogResult.OK)
+			{
+				frmFW.Dispose();
 				return;
+			}
 			
 			sFirmwarePath = frmFW.sFirmwareFilepath;
 			frmFW.Close();
+			frmFW.Dispose();
 			
 			BeginBackgroundWork(Strings.STR_FIRMWAREUPDATE, Strings.STR_FIRMWAREUPDATEMSG, false, DELAY.NORMAL);
 			BackgroundWorkerFunctions.CreateAndRunWorker(new System.ComponentModel.DoWorkEventHandler(BackgroundWorkerFunctions.bw_VerifyQueryable), null);

@@ -251,11 +251,13 @@ namespace TalvoZo
                 stwSettings.sSettings = this.CreatePrintSettingsString();
                 stwSettings.iCopies = 1;
 
-                // The settings page has no result check between sending the job and waiting for
-                // it, so a failed send is not reported here.
+                // A failed send is reported, and there is then no job to wait for.
                 BackgroundWorkerFunctions.CreateAndRunWorker(new DoWorkEventHandler(BackgroundWorkerFunctions.bw_PrintQLSSettings), stwSettings);
-                BackgroundWorkerFunctions.CreateAndRunWorker(new DoWorkEventHandler(BackgroundWorkerFunctions.bw_NonBlockingSleep), 10000);
-                BackgroundWorkerFunctions.CreateAndRunWorker(new DoWorkEventHandler(BackgroundWorkerFunctions.bw_WaitForPrintJobToComplete), null);
+                if (SharedFunctions.CheckSuccess(this, GlobalData.iBackgroundWorkResult, Strings.STR_ERROR_PRINTPATTERN, ref this.timerLaunchProgress, new SharedFunctions.EndBackgroundWork(this.EndBackgroundWork), false))
+                {
+                    BackgroundWorkerFunctions.CreateAndRunWorker(new DoWorkEventHandler(BackgroundWorkerFunctions.bw_NonBlockingSleep), 10000);
+                    BackgroundWorkerFunctions.CreateAndRunWorker(new DoWorkEventHandler(BackgroundWorkerFunctions.bw_WaitForPrintJobToComplete), null);
+                }
             }
 
             EndBackgroundWork();
@@ -637,12 +639,12 @@ namespace TalvoZo
                         {
                             outfile.Write(strSettings);
                         }
-                    }
 
-                    // Success is shown whenever the dialog was accepted, even if the status check
-                    // failed and nothing was written.
-                    EndBackgroundWork();
-                    MessageBoxEx.Show(Strings.STR_SUCCESS);
+                        // Success is shown only once the file is written; a failed status check
+                        // has already ended the background work and shown its error.
+                        EndBackgroundWork();
+                        MessageBoxEx.Show(Strings.STR_SUCCESS);
+                    }
                 }
             }
         }

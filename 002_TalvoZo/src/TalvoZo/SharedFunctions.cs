@@ -35,11 +35,11 @@ namespace TalvoZo
                     }
                     else
                     {
-                        string[] a = versionNumber.Split('.');
+                        string[] a = (versionNumber + ".0").Split('.');
 
-                        // Only major and minor are compared as a decimal, e.g. "6.10.2" becomes
-                        // 6.1, which is below 6.7. A version with no dot throws here.
-                        if (double.Parse(a[0] + "." + a[1], System.Globalization.CultureInfo.InvariantCulture) >= 6.7)                  //verify that its version is at or above 6.7
+                        // Only major and minor are compared, each as a number, e.g. "6.10.2" is
+                        // 6 and 10, above 6.7. A version with no dot counts as minor 0.
+                        if (new Version(int.Parse(a[0], System.Globalization.CultureInfo.InvariantCulture), int.Parse(a[1], System.Globalization.CultureInfo.InvariantCulture)) >= new Version(6, 7))                  //verify that its version is at or above 6.7
                             break;
                         else
                         {

@@ -223,8 +223,8 @@ namespace UtilitiesWideSharedMethods
                             // process it is 4 + 9 * 4 = 40 bytes.
                             ipOffset = new IntPtr(ipOffset.ToInt64() + iDriver);
                         }
-                        Marshal.FreeHGlobal(pByte);
                     }
+                    Marshal.FreeHGlobal(pByte);
                 }
             }
             // When no driver matches, every field is null or zero.
