@@ -241,6 +241,7 @@ namespace QL111StatusMonitor
                     MessageBox.Show(QL111StatusMonitorRes.IDS_PRINTER_IN_USE);
                 }
             }
+            QlsCftWrapper.QCW_DeletePortHandle(hPort);
             // This also catches a failed status read, so that code is reported as a cleaning
             // error. Codes are shown in hex.
             if (nError != 0)
