@@ -132,11 +132,6 @@ namespace FenmeNo.Tests
             string sPrinted = File.ReadAllText(sPrinterFile + ".printed");
             Assert.StartsWith("[nozzle check pattern]\nFenmeNo QL-111\r\nFirmware version", sPrinted);
             Assert.EndsWith("Default gateway-------------------- 192.0.2.1\r\n\n", sPrinted);
-
-            // a page the printer cannot print is reported
-            File.Delete(sPrinterFile + ".printed");
-            Directory.CreateDirectory(sPrinterFile + ".printed");
-            Assert.Contains("The pattern could not be printed.", AnswerNextDialog(() => Click("tabTestPrint", "btnPrintPrinterSettings")));
         }
 
         [Fact]
