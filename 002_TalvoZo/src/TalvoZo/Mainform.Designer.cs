@@ -275,7 +275,7 @@ namespace TalvoZo
             this.btnPrimePrintheads.Size = new System.Drawing.Size(180, 28);
             this.btnPrimePrintheads.Name = "btnPrimePrintheads";
             this.btnPrimePrintheads.Text = "Prime Printheads";
-            this.btnPrimePrintheads.Click += new System.EventHandler(this.btnInkFilling_Click);
+            this.btnPrimePrintheads.Click += new System.EventHandler(this.btnPrimePrintheads_Click);
             // 
             // btnPrepareToMove
             // 

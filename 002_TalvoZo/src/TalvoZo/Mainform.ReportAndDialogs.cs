@@ -1,11 +1,7 @@
 using System;
-using System.ComponentModel;
-using System.Diagnostics;
 using System.IO;
-using System.Security.Principal;
 using System.Windows.Forms;
 using QlsCftWrapperInterface;
-using System.Management;
 
 namespace TalvoZo 
 {
@@ -35,7 +31,7 @@ namespace TalvoZo
             QLSCFT_PRINTER_STATUS structCurrPrinterStatus = new QLSCFT_PRINTER_STATUS();
             QLSCFT_NETWORKINFO structCurrNetworkInfo = new QLSCFT_NETWORKINFO();
             string sDHCP = "";
-            short pCalibration = 0;
+            short iTOFCalibrationAuto = 0;
             // A new status struct has every ink level and ink-out flag at zero, so these checks
             // always pass here. Each colour starts at 1. The report shows "1%" for each ink unless
             // the status read further down succeeds and replaces the struct.
@@ -88,9 +84,9 @@ namespace TalvoZo
                 else
                     sCurrHeavyColorMode = Strings.STR_DISABLED;
             // This calls the wrapper directly, not through a background worker. Its result is not
-            // checked. pCalibration stays 0 and the report shows OFF unless the call sets it to 1.
-            QlsCftWrapper.IsTOFCalibrationSetToAuto(UtilitiesWideSharedMethods.Session.printer.Port, ref pCalibration);
-            if(pCalibration == 1)
+            // checked. iTOFCalibrationAuto stays 0 and the report shows OFF unless the call sets it to 1.
+            QlsCftWrapper.IsTOFCalibrationSetToAuto(UtilitiesWideSharedMethods.Session.printer.Port, ref iTOFCalibrationAuto);
+            if(iTOFCalibrationAuto == 1)
                 sTOFCalibration = Strings.STR_TOFCALIBRATION_ON;
             else
                 sTOFCalibration = Strings.STR_TOFCALIBRATION_OFF;

@@ -2,9 +2,7 @@ using System;
 using System.Windows.Forms;
 using System.Linq;
 using System.ComponentModel;
-using System.Management;
 using System.IO;
-using System.Drawing.Imaging;
 
 namespace TalvoZo
 {
@@ -193,16 +191,14 @@ namespace TalvoZo
         {
             // Shipping preparation opens a local dialog that cannot run against a remote printer,
             // so a return of 1 stops it with a message.
-            int iIsThisARemote = QlsCftWrapperInterface.QlsCftWrapper.IsThisARemotePrinter(UtilitiesWideSharedMethods.Session.printer.Name);
-
-            if (1 == iIsThisARemote)
+            if (1 == QlsCftWrapperInterface.QlsCftWrapper.IsThisARemotePrinter(UtilitiesWideSharedMethods.Session.printer.Name))
             {
                 System.Windows.Forms.MessageBox.Show(this, Strings.STR_REMOTE_CALL_NOT_SUPPORTED, "QL-111 Maintenance Utility", System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Information);
             }
             else
             {
-                PartsReplacement p = new PartsReplacement(1);
-                p.ShowDialog();
+                PartsReplacement frmPrepareToShip = new PartsReplacement(1);
+                frmPrepareToShip.ShowDialog();
             }
         }
 
@@ -378,7 +374,7 @@ namespace TalvoZo
                             break;
                         }
 
-                        string stringToProcess = GlobalData.structErrorHistoryDescriptions.listErrors.ElementAt(i).ToString();
+                        string stringToProcess = GlobalData.structErrorHistoryDescriptions.listErrors.ElementAt(i);
                         // One description can span several lines. Each line becomes its own row
                         // that repeats the same code and time, so one error can show as several
                         // rows.
@@ -410,7 +406,7 @@ namespace TalvoZo
                                 break;
                             }
 
-                            string stringToProcess = GlobalData.structErrorHistoryDescriptions.listFatalErrors.ElementAt(i).ToString();
+                            string stringToProcess = GlobalData.structErrorHistoryDescriptions.listFatalErrors.ElementAt(i);
                             string[] sDescriptions = stringToProcess.Split(stringSeparator, StringSplitOptions.None);
 
                             foreach (string sDescription in sDescriptions)
@@ -551,7 +547,7 @@ namespace TalvoZo
         }
 
 #region "Prime Printheads"
-        private void btnInkFilling_Click(object sender, EventArgs e)
+        private void btnPrimePrintheads_Click(object sender, EventArgs e)
         {
             BeginBackgroundWork(Strings.STR_CLEANING, Strings.STR_CLEANING_PRIME, true, DELAY.NONE);
             BackgroundWorkerFunctions.CreateAndRunWorker(new DoWorkEventHandler(BackgroundWorkerFunctions.bw_VerifyOKToClean), null);

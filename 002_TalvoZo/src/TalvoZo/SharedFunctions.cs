@@ -22,7 +22,7 @@ namespace TalvoZo
             // Step 1. Check whether FenmeNo is running and then whether version is 6.7.x or above. This is needed for maintenance functions to run properly
             foreach (System.Diagnostics.Process proc in processCollection)
             {
-                if (proc.MainWindowTitle.ToString().StartsWith(szAppName))
+                if (proc.MainWindowTitle.StartsWith(szAppName))
                 {
                     // The version is read from the current user's registry, not from the process
                     // found, and only for the first matching window.
@@ -35,11 +35,11 @@ namespace TalvoZo
                     }
                     else
                     {
-                        string[] a = (versionNumber + ".0").Split('.');
+                        string[] sVersionParts = (versionNumber + ".0").Split('.');
 
                         // Only major and minor are compared, each as a number, e.g. "6.10.2" is
                         // 6 and 10, above 6.7. A version with no dot counts as minor 0.
-                        if (new Version(int.Parse(a[0], System.Globalization.CultureInfo.InvariantCulture), int.Parse(a[1], System.Globalization.CultureInfo.InvariantCulture)) >= new Version(6, 7))                  //verify that its version is at or above 6.7
+                        if (new Version(int.Parse(sVersionParts[0], System.Globalization.CultureInfo.InvariantCulture), int.Parse(sVersionParts[1], System.Globalization.CultureInfo.InvariantCulture)) >= new Version(6, 7))                  //verify that its version is at or above 6.7
                             break;
                         else
                         {

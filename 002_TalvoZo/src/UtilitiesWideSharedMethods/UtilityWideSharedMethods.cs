@@ -1,15 +1,12 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Diagnostics;
 using System.Globalization;
 using System.Runtime.InteropServices;
 using System.Threading;
-using System.Windows.Forms;
 using System.Drawing.Printing;
 using System.Reflection;
 using System.IO;
-using QLSControls;
 
 namespace UtilitiesWideSharedMethods
 {
@@ -70,9 +67,9 @@ namespace UtilitiesWideSharedMethods
             [MarshalAs(UnmanagedType.LPTStr)] string pEnvironment, //  The architecture to use, null for local.
             uint level, // uint, Specifies the type of structure
             IntPtr pDriverInfo, // Information about the printer, parameter update as needed when called.
-            uint cdBuf, // uint, Size of the buffer desired
+            uint cbBuf, // uint, Size of the buffer desired
             ref uint pcbNeeded, // uint, The structure size needed to return all the info (drivers could already be installed).
-            ref uint pcRetruned); // uint, The number installed
+            ref uint pcReturned); // uint, The number installed
 
         //
         // Added in version 4.0 to control which bitness directory for nqlsdk.dll is loaded.
@@ -182,10 +179,9 @@ namespace UtilitiesWideSharedMethods
         /// <returns></returns>
         private static DRIVER_INFO_3 GetPrinterDriver(string sDriverName)
         {
-            List<DRIVER_INFO_3> lDrivers = new List<DRIVER_INFO_3>(); // drivers
             IntPtr pByte = IntPtr.Zero; // unmanaged data buffer
             DRIVER_INFO_3 diThreeInfo = new DRIVER_INFO_3(); // driver info quad
-            int iDriver = Marshal.SizeOf(typeof(DRIVER_INFO_3)); //DRIVER_INFO_4
+            int iDriverInfoSize = Marshal.SizeOf(typeof(DRIVER_INFO_3));
             uint uiBytesNeeded = 0;
             uint uiReturned = 0;
 
@@ -206,22 +202,22 @@ namespace UtilitiesWideSharedMethods
                         IntPtr ipOffset = pByte; // start at the first item
                         for (int i = 0; i < uiReturned; i++)
                         {
-                            // Records sit back to back, so record i starts at pByte + i * iDriver.
+                            // Records sit back to back, so record i starts at pByte + i * iDriverInfoSize.
                             // PtrToStructure copies the string fields into managed strings, so a
                             // match can still be read after the block is freed.
-                            DRIVER_INFO_3 temp = (DRIVER_INFO_3)Marshal.PtrToStructure(ipOffset, typeof(DRIVER_INFO_3));
+                            DRIVER_INFO_3 diCurrent = (DRIVER_INFO_3)Marshal.PtrToStructure(ipOffset, typeof(DRIVER_INFO_3));
                             // The first driver whose name matches, ignoring case under the current
                             // culture, is returned.
-                            if (string.Compare(temp.pName, sDriverName, StringComparison.CurrentCultureIgnoreCase) == 0)
+                            if (string.Compare(diCurrent.pName, sDriverName, StringComparison.CurrentCultureIgnoreCase) == 0)
                             {
-                                diThreeInfo = temp;
+                                diThreeInfo = diCurrent;
                                 break; // get out of the loop right away.
                             }
                             // The step is the marshalled size of one record, which must equal the
                             // native record size. In a 64-bit process that is 4 bytes of cVersion,
                             // 4 of padding and 9 pointers of 8 bytes, so 80 bytes. In a 32-bit
                             // process it is 4 + 9 * 4 = 40 bytes.
-                            ipOffset = new IntPtr(ipOffset.ToInt64() + iDriver);
+                            ipOffset = new IntPtr(ipOffset.ToInt64() + iDriverInfoSize);
                         }
                     }
                     Marshal.FreeHGlobal(pByte);
@@ -243,17 +239,17 @@ namespace UtilitiesWideSharedMethods
             // Only an argument that follows "-p" is tested. If that name is not installed, the
             // flag is cleared, so later arguments are ignored until another "-p". "-p Nope -p
             // Printer1" selects Printer1. A name with spaces must arrive as one quoted argument.
-            bool bPrinterSelected = false;
-            bool bFoundPrinterFlag = false;
+            bool bPrinterArgPresent = false;
+            bool bPrinterArgSet = false;
             if (args.Count() >= 1)
             {
                 foreach (string sArg in args)
                 {
                     if (sArg.Equals("-p")) // printer selector flag
                     {
-                        bPrinterSelected = true;
+                        bPrinterArgPresent = true;
                     }
-                    else if (bPrinterSelected && !bFoundPrinterFlag) // get printer name as a string, verify, and set if verified.
+                    else if (bPrinterArgPresent && !bPrinterArgSet) // get printer name as a string, verify, and set if verified.
                     {
                         if (IsPrinterInstalled(sArg.Trim()))
                         {
@@ -261,19 +257,19 @@ namespace UtilitiesWideSharedMethods
                             // The installed spelling is stored, so "printer1" becomes "Printer1"
                             // and titles built from it match what Windows shows.
                             CorrectCaseForPrinterName(ref sSelectedPrinterName); // made this method consistent with others in the call stack
-                            bFoundPrinterFlag = true;
+                            bPrinterArgSet = true;
                             break;
                         }
                         else // we found the flag, but no printer installed.
                         {
                             // so reset everything
-                            bPrinterSelected = false;
+                            bPrinterArgPresent = false;
                         }
                     }
                 }
             }
             // When false, sSelectedPrinterName keeps the value the caller passed in.
-            return bFoundPrinterFlag;
+            return bPrinterArgSet;
         }
 
         /// <summary>
@@ -320,20 +316,20 @@ namespace UtilitiesWideSharedMethods
         public static bool IsPrinterAlreadyBeingMonitored(string sCombinedWindowTitle)
         {
             bool bFound = false;
-            Process[] MyProccesses = Process.GetProcesses(); // Get a list of processes
+            Process[] processes = Process.GetProcesses(); // Get a list of processes
 
             // The current process is in this list too, so a tool should check before giving its
             // own window this title. Processes without a main window have an empty title.
-            for (int i = 0; i < MyProccesses.Length && bFound == false; i++) // loop through list of processes & compare window caption
+            for (int i = 0; i < processes.Length && bFound == false; i++) // loop through list of processes & compare window caption
             {
                 // The match is exact and case-sensitive, so the title must be built the same way
                 // as the running tool's.
-                if (sCombinedWindowTitle.Equals(MyProccesses[i].MainWindowTitle.ToString()))
+                if (sCombinedWindowTitle.Equals(processes[i].MainWindowTitle))
                 {
                     bFound = true;
                     // The return value is not checked. True means a matching window exists, not
                     // that it came to the front.
-                    SetForegroundWindow(MyProccesses[i].MainWindowHandle);
+                    SetForegroundWindow(processes[i].MainWindowHandle);
                     break;
                 }
             }
