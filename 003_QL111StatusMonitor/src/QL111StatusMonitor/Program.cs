@@ -56,11 +56,11 @@ namespace QL111StatusMonitor
                 System.Management.SelectQuery query = new System.Management.SelectQuery();
                 query.QueryString = "Select * from win32_Printer where DriverName='FenmeNo QL-111'";
                 System.Management.ManagementObjectSearcher searcher = new System.Management.ManagementObjectSearcher(scope, query);
-                foreach (System.Management.ManagementObject m in searcher.Get())
+                foreach (System.Management.ManagementObject moPrinter in searcher.Get())
                 {
-                    if (sPrinterName.Equals(m["DeviceID"].ToString(), StringComparison.OrdinalIgnoreCase))
+                    if (sPrinterName.Equals(moPrinter["DeviceID"].ToString(), StringComparison.OrdinalIgnoreCase))
                     {
-                        return m["PortName"].ToString();
+                        return moPrinter["PortName"].ToString();
                     }
                 }
             }

@@ -5,9 +5,7 @@ using System.Diagnostics;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
-using System.Drawing;
 using QLSControls;
-using EventLog = System.Diagnostics.EventLog;
 
 namespace QL111StatusMonitor
 {
@@ -296,9 +294,9 @@ namespace QL111StatusMonitor
         /// </summary>
         private uint ConvertPrintSpeedToMMPerSecond(float fPrintSpeed)
         {
-            float fTemp = ((fPrintSpeed * 25.4f) + 5f); //5f is for rounding up
-            fTemp -= (fTemp % 10); //rounds down to a multiple of 10
-            return (uint)fTemp;
+            float fMMPerSecond = ((fPrintSpeed * 25.4f) + 5f); //5f is for rounding up
+            fMMPerSecond -= (fMMPerSecond % 10); //rounds down to a multiple of 10
+            return (uint)fMMPerSecond;
 
         }
         #endregion
@@ -384,8 +382,7 @@ namespace QL111StatusMonitor
         /// </summary>
         private void ReplaceInList(ListViewItem item, ref int writeindex)
         {
-            int count = lvPrinterStatus.Items.Count;
-            if (writeindex == count)
+            if (writeindex == lvPrinterStatus.Items.Count)
             {
                 lvPrinterStatus.Items.Add(item);
             }
@@ -396,7 +393,7 @@ namespace QL111StatusMonitor
             writeindex++;
         }
 
-        private void EndRepalceInList(int writeindex)
+        private void EndReplaceInList(int writeindex)
         {
             int count = lvPrinterStatus.Items.Count;
             for (int i = writeindex; i < count; i++)
@@ -444,7 +441,7 @@ namespace QL111StatusMonitor
                 ReplaceInList(new ListViewItem(sWarning, 3), ref index);
             }
 
-            EndRepalceInList(index);
+            EndReplaceInList(index);
             lvPrinterStatus.EndUpdate();
         }
         #endregion
