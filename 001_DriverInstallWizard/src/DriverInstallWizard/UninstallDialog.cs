@@ -22,7 +22,7 @@ namespace DriverInstallWizard
             // works.
             uninstallWorker = new Thread(uninstall);
             uninstallWorker.Start();
-            pollUninstall.Tick += new EventHandler(pollUninstall_Elapsed);
+            pollUninstall.Tick += new EventHandler(pollUninstall_Tick);
             pollUninstall.Interval = 1000;
             pollUninstall.Start();
         }
@@ -64,7 +64,7 @@ namespace DriverInstallWizard
             success = uninstalled;
         }
 
-        private void pollUninstall_Elapsed(Object source, EventArgs e)
+        private void pollUninstall_Tick(Object source, EventArgs e)
         {
             // The WinForms timer ticks on the UI thread, so Close is safe here; polling once a
             // second is how the form learns the worker has ended.

@@ -107,7 +107,7 @@ namespace SetupApiWrapper
 
         public InfLine FindFirstKey(string section, string key)
         {
-            PrivateSection line = null;
+            FoundLine line = null;
             var context = default(Native.INFCONTEXT);
             // Returns null when the section or key is not found, and LastError then holds the
             // reason.
@@ -119,7 +119,7 @@ namespace SetupApiWrapper
             else
             {
                 ResetError();
-                line = new PrivateSection(context, section, _file);
+                line = new FoundLine(context, section, _file);
             }
             return line;
         }
@@ -160,9 +160,9 @@ namespace SetupApiWrapper
         /// <summary>
         /// Gives InfLine a constructor that takes a found context, section and file.
         /// </summary>
-        private class PrivateSection : InfLine
+        private class FoundLine : InfLine
         {
-            public PrivateSection(Native.INFCONTEXT context, string section, string file)
+            public FoundLine(Native.INFCONTEXT context, string section, string file)
             {
                 _context = context;
                 _section = section;

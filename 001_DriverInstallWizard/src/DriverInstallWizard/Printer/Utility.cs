@@ -55,9 +55,9 @@ namespace DriverInstallWizard.Printer
         {
             var key = Registry.LocalMachine.OpenSubKey(keyName);
             if (key == null) return "";
-            var text = (string) key.GetValue("INFPath", "");
+            var infPath = (string) key.GetValue("INFPath", "");
             key.Close();
-            return text;
+            return infPath;
         }
 
         /// <summary>
@@ -121,33 +121,33 @@ namespace DriverInstallWizard.Printer
             return sGUID;
         }
 
-        public static bool UninstallInstallShieldBasedApplicaiton(string sGUID, string sScriptName)
+        public static bool UninstallInstallShieldBasedApplication(string sGUID, string sScriptName)
         {
-            var sWinVar2 = ""; //path to setup.exe
+            var sSetupPath = ""; //path to setup.exe
 
             // A 64-bit process reads the x86 Program Files folder.
             if (IntPtr.Size == 8)
             {
-                sWinVar2 = Environment.GetEnvironmentVariable("ProgramFiles(x86)"); //64 bit
+                sSetupPath = Environment.GetEnvironmentVariable("ProgramFiles(x86)"); //64 bit
             }
             else
             {
-                sWinVar2 = Environment.GetEnvironmentVariable("ProgramFiles");   //32 bit
+                sSetupPath = Environment.GetEnvironmentVariable("ProgramFiles");   //32 bit
             }
 
             // e.g. C:\Program Files (x86)\InstallShield Installation Information\{105CDCA4-847F-47DE-9797-F7F99CD9B49B}\Setup.exe
-            var growUninstPath = String.Format("InstallShield Installation Information\\{0}\\Setup.exe", NormalizeGUID(sGUID));
+            var sRelativeSetupPath = String.Format("InstallShield Installation Information\\{0}\\Setup.exe", NormalizeGUID(sGUID));
 
-            sWinVar2 = Path.Combine(sWinVar2, growUninstPath);
+            sSetupPath = Path.Combine(sSetupPath, sRelativeSetupPath);
 
-            if (File.Exists(sWinVar2))
+            if (File.Exists(sSetupPath))
             {
                 var scriptPath = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), sScriptName);
 
                 // Silent removal driven by the response file sScriptName beside this executable.
                 // The call returns true once setup exits, whatever its result.
                 var sScriptParameters = "-runfromtemp -l0x0409 -removeonly -s -f1\"" + scriptPath + "\""; //lang id
-                RunCommand(sWinVar2, sScriptParameters);
+                RunCommand(sSetupPath, sScriptParameters);
                 return true;
             }
             return false;

@@ -1,15 +1,6 @@
 namespace Solid.State
 {
     using System;
-    using System.CodeDom;
-    using System.CodeDom.Compiler;
-    using System.Diagnostics.CodeAnalysis;
-    using System.Diagnostics.Contracts;
-    using System.Resources;
-    using System.Runtime.CompilerServices;
-    using System.Runtime.Serialization.Configuration;
-    using System.Security;
-    using System.Security.Principal;
 
     public interface IStateResolver
     {

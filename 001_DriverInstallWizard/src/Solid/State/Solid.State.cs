@@ -1,15 +1,5 @@
 namespace Solid.State
 {
-    using System.CodeDom;
-    using System.CodeDom.Compiler;
-    using System.Diagnostics.CodeAnalysis;
-    using System.Diagnostics.Contracts;
-    using System.Resources;
-    using System.Runtime.CompilerServices;
-    using System.Runtime.Serialization.Configuration;
-    using System.Security;
-    using System.Security.Principal;
-
     /// <summary>
     /// Base state whose public Entering and Exiting always forward to overridable hooks; subclasses
     /// override DoEntering or DoExiting, which do nothing by default.

@@ -27,8 +27,8 @@ namespace DriverInstallWizard.Printer.Kiaro
         public Installer(string exePath)
         {
             this.exePath = exePath;
-            modelName = "FenmeNo Kiaro";
-            displayName = "FenmeNo Kiaro!";
+            modelName = Info._modelName;
+            displayName = Info._displayName;
 
             // This tests the bitness of Windows, not of the process. Only the 64-bit list also
             // requires the 32-bit cftnwif_ql.dll under ..\32-bit.

@@ -84,8 +84,8 @@ namespace DriverInstallWizard.Printer.Kiaro50 {
     class Installer : DriverInstallWizard.Printer.Installer {
         public Installer(string exePath) {
             this.exePath = exePath;
-            modelName = "FenmeNo Kiaro 50";
-            displayName = "FenmeNo Kiaro! 50";
+            modelName = Info._modelName;
+            displayName = Info._displayName;
             if (Utility.Is64BitOS()) {
                 // The 64-bit list also names the 32-bit files, because a 32-bit install can be
                 // forced on a 64-bit OS.
@@ -208,11 +208,11 @@ namespace DriverInstallWizard.Printer.Kiaro50 {
 
                 // CFSCC2_k50_ql.dll is a 32-bit-only part and is copied into the 32-bit system
                 // directory even on a 64-bit OS.
-                string subDir = exePath + @"..\32-bit\CFSCC2_k50_ql.dll";
+                string srcFile = exePath + @"..\32-bit\CFSCC2_k50_ql.dll";
 
                 string destFile = destDir.ToString() + @"\CFSCC2_k50_ql.dll";
 
-                Utility.CopyFile(subDir, destFile);
+                Utility.CopyFile(srcFile, destFile);
             }
         }
 

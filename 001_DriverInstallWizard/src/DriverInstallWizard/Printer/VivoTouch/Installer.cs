@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Drawing;
 using System.Windows.Forms;
-using System.Text;
 using Solid.State;
 using Microsoft.Win32;
 using DriverInstallWizard.InstallUI;
@@ -66,7 +65,6 @@ namespace DriverInstallWizard.Printer.VivoTouch
 		/// </summary>
 		protected override void Preinstall()
 		{
-			var outputPath = new StringBuilder(255);
 			if (Utility.Is64BitOS())
 			{
 				string path = exePath + "vcredist_x64.exe";

@@ -44,20 +44,18 @@ namespace DriverInstallWizard.Printer.Kiaro.Components
             DeleteStagedDrivers();
             Utility.RestartSpooler();
 
-            DeleteRegistryKey("SOFTWARE\\FenmeNo Systems\\FenmeNo Kiaro", "INFPath");
-            DeleteRegistryKey("SOFTWARE\\FenmeNo Systems\\FenmeNo Kiaro", "Version");
+            DeleteRegistryValue("SOFTWARE\\FenmeNo Systems\\FenmeNo Kiaro", "INFPath");
+            DeleteRegistryValue("SOFTWARE\\FenmeNo Systems\\FenmeNo Kiaro", "Version");
 
             // True means the driver is still present after removal.
-            bool removed = IsInstalled();
-
-            return removed;
+            return IsInstalled();
         }
 
         /// <summary>
         /// Returns true when the key or the value is missing, since there is then nothing left to
         /// remove.
         /// </summary>
-        protected virtual bool DeleteRegistryKey(string keyName, string valName)
+        protected virtual bool DeleteRegistryValue(string keyName, string valName)
         {
             bool success = true;
             using( RegistryKey key = Registry.LocalMachine.OpenSubKey( keyName, true ) )
@@ -194,10 +192,10 @@ namespace DriverInstallWizard.Printer.Kiaro.Components
 
         private string Parse64BitVersion( ulong version )
         {
-            var version1 = (UInt16)(((UInt64)version & 0xffff000000000000) >> 48);
-            UInt16 version2 = (UInt16)(((UInt64)version & 0x0000ffff00000000) >> 32);
-            UInt16 version3 = (UInt16)(((UInt64)version & 0x00000000ffff0000) >> 16);
-            UInt16 version4 = (UInt16)((UInt64)version & 0x000000000000ffff);
+            var version1 = (UInt16)((version & 0xffff000000000000) >> 48);
+            UInt16 version2 = (UInt16)((version & 0x0000ffff00000000) >> 32);
+            UInt16 version3 = (UInt16)((version & 0x00000000ffff0000) >> 16);
+            UInt16 version4 = (UInt16)(version & 0x000000000000ffff);
             return string.Format( "{0}.{1}.{2}.{3}", version1, version2, version3, version4 );
         }
         #endregion Helper Functions //</editor-fold>

@@ -47,7 +47,7 @@ namespace DriverInstallWizard.Printer.Kiaro.Components
         {
             // The product is removed through its InstallShield product code and response file;
             // true means it is still present.
-            Utility.UninstallInstallShieldBasedApplicaiton("{0F0893D0-A5A1-45C1-8D48-F1FAC531BFE1}", "FenmeNoMedia.ISS");
+            Utility.UninstallInstallShieldBasedApplication("{0F0893D0-A5A1-45C1-8D48-F1FAC531BFE1}", "FenmeNoMedia.ISS");
             return IsInstalled();
         }
 

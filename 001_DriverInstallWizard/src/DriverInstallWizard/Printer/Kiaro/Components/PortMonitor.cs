@@ -29,20 +29,20 @@ namespace DriverInstallWizard.Printer.Kiaro.Components
             var outputPath = new System.Text.StringBuilder( 255 );
 
             // First, the print monitor (64-bit when running on a 64-bit OS)
-            InteropWrapper.SHGetSpecialFolderPath(IntPtr.Zero, outputPath, 0x25, 0);
-            string current = outputPath.ToString();
-            nwif = current + "\\cftnwif_ql.dll";
-            nwmon = current + "\\cftnwmon_ql.dll";
-            nwmui = current + "\\cftnwmui_ql.dll";
-            nwmres = current + "\\cftnwmuires_us_ql.dll";
+            InteropWrapper.SHGetSpecialFolderPath(IntPtr.Zero, outputPath, InteropWrapper.CSIDL_SYSTEM, 0);
+            string systemDir = outputPath.ToString();
+            nwif = systemDir + "\\cftnwif_ql.dll";
+            nwmon = systemDir + "\\cftnwmon_ql.dll";
+            nwmui = systemDir + "\\cftnwmui_ql.dll";
+            nwmres = systemDir + "\\cftnwmuires_us_ql.dll";
 
             // Second, the 32-bit monitor on a 64-bit OS
             if (Utility.Is64BitOS())
             {
-                // 0x29 is the 32-bit system folder, which is filled only on a 64-bit OS.
-                InteropWrapper.SHGetSpecialFolderPath(IntPtr.Zero, outputPath, 0x29, 0);
-                current = outputPath.ToString();
-                nwif32 = current + "\\cftnwif_ql.dll";
+                // The 32-bit system folder is filled only on a 64-bit OS.
+                InteropWrapper.SHGetSpecialFolderPath(IntPtr.Zero, outputPath, InteropWrapper.CSIDL_SYSTEMX86, 0);
+                systemDir = outputPath.ToString();
+                nwif32 = systemDir + "\\cftnwif_ql.dll";
             }
             else
             {
@@ -64,9 +64,7 @@ namespace DriverInstallWizard.Printer.Kiaro.Components
         /// </summary>
         public bool IsInstalled()
         {
-			bool success = true;
-            success = (File.Exists(nwif) && File.Exists(nwmon) && File.Exists(nwmui) && File.Exists(nwmres)) ? success : false;
-            return success;
+            return File.Exists(nwif) && File.Exists(nwmon) && File.Exists(nwmui) && File.Exists(nwmres);
         }
 
         public bool Install()
@@ -159,25 +157,25 @@ namespace DriverInstallWizard.Printer.Kiaro.Components
 
             #region Also delete the old dlls //<editor-fold defaultstate="collapsed">
             var outputPath = new System.Text.StringBuilder( 255 );
-            InteropWrapper.SHGetSpecialFolderPath(IntPtr.Zero, outputPath, 0x25, 0);
-            string current = outputPath.ToString();
-            string nwif = current + "\\cftnwif.dll";
-            string nwmon = current + "\\cftnwmon.dll";
-            string nwmui = current + "\\cftnwmui.dll";
-            string nwmres = current + "\\cftnwmuires_us.dll";
+            InteropWrapper.SHGetSpecialFolderPath(IntPtr.Zero, outputPath, InteropWrapper.CSIDL_SYSTEM, 0);
+            string systemDir = outputPath.ToString();
+            string oldNwif = systemDir + "\\cftnwif.dll";
+            string oldNwmon = systemDir + "\\cftnwmon.dll";
+            string oldNwmui = systemDir + "\\cftnwmui.dll";
+            string oldNwmres = systemDir + "\\cftnwmuires_us.dll";
 
-            string nwif32 = null;
+            string oldNwif32 = null;
             if (Utility.Is64BitOS())
             {
-                InteropWrapper.SHGetSpecialFolderPath(IntPtr.Zero, outputPath, 0x29, 0);
-                nwif32 = outputPath.ToString() + "\\cftnwif.dll";
+                InteropWrapper.SHGetSpecialFolderPath(IntPtr.Zero, outputPath, InteropWrapper.CSIDL_SYSTEMX86, 0);
+                oldNwif32 = outputPath.ToString() + "\\cftnwif.dll";
             }
 
-            Utility.DeleteFile(nwif);
-            Utility.DeleteFile(nwmon);
-            Utility.DeleteFile(nwmui);
-            Utility.DeleteFile(nwmres);
-            Utility.DeleteFile(nwif32);
+            Utility.DeleteFile(oldNwif);
+            Utility.DeleteFile(oldNwmon);
+            Utility.DeleteFile(oldNwmui);
+            Utility.DeleteFile(oldNwmres);
+            Utility.DeleteFile(oldNwif32);
             #endregion
         }
         #endregion Helper Functions //</editor-fold>

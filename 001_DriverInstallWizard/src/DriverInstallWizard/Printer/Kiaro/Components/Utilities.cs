@@ -44,7 +44,7 @@ namespace DriverInstallWizard.Printer.Kiaro.Components
         public bool Uninstall()
         {
             // True after this means the utilities are still installed.
-            Utility.UninstallInstallShieldBasedApplicaiton("{A66D9F9A-F208-4F67-BEB9-88819AD2E03F}", "KUI.ISS");
+            Utility.UninstallInstallShieldBasedApplication("{A66D9F9A-F208-4F67-BEB9-88819AD2E03F}", "KUI.ISS");
             return IsInstalled();
         }
 

@@ -7,7 +7,6 @@ using System.ComponentModel;
 using Microsoft.Win32;
 using System.Windows.Forms;
 using DriverInstallWizard.Interop;
-using DriverInstallWizard.Printer.VivoTouch.Components;
 
 namespace DriverInstallWizard.Printer.VivoTouch.Components {
     class Driver : Component {
@@ -69,9 +68,9 @@ namespace DriverInstallWizard.Printer.VivoTouch.Components {
             InteropWrapper.UninstallOEMInf("FenmeNo Vivo Touch");
 
             // delete registry keys
-            DeleteRegistryKey(@"SOFTWARE\FenmeNo Systems\FenmeNo Vivo Touch", "INFPath");
+            DeleteRegistryValue(@"SOFTWARE\FenmeNo Systems\FenmeNo Vivo Touch", "INFPath");
             // The MediaProfiles value is kept on purpose.
-            DeleteRegistryKey(@"SOFTWARE\FenmeNo Systems\FenmeNo Vivo Touch", "Version");
+            DeleteRegistryValue(@"SOFTWARE\FenmeNo Systems\FenmeNo Vivo Touch", "Version");
 
             // have to leave media profiles because it might be shared with Kiaro50
 
@@ -82,7 +81,7 @@ namespace DriverInstallWizard.Printer.VivoTouch.Components {
         /// Returns true if the value is absent afterwards, including when the key or value never
         /// existed.
         /// </summary>
-        protected virtual bool DeleteRegistryKey(string keyName, string valName) {
+        protected virtual bool DeleteRegistryValue(string keyName, string valName) {
             bool valueGone = true;
             using (RegistryKey key = Registry.LocalMachine.OpenSubKey(keyName, true)) {
                 if (key != null && key.GetValue(valName) != null) {
